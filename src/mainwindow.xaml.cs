@@ -13,7 +13,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using FilterPro.Common;
 using FilterPro.DesignReport;
-using FilterPro.Presenter.Controls;
 using FilterPro.Presenter.Design;
 using FilterProDT.CustomControls;
 using FilterProDT.NewDesignWizard;
@@ -1425,7 +1424,7 @@ namespace FilterProDT
             // nothing once the title already reads "Edit Design".
             if (_isInEditDesignMode && Settings.Default.SavedWizard != null)
             {
-                string wizardTitle = Settings.Default.SavedWizard.Title.Replace("Create New Design", "Edit Design");
+                string wizardTitle = Settings.Default.SavedWizard.Title.Replace("New Design", "Edit Design");
                 Settings.Default.SavedWizard.Title = wizardTitle;
                 _designWizard = Settings.Default.SavedWizard;
             }

@@ -213,6 +213,8 @@ namespace FilterProDT.CustomControls
         {
             _xAxisInfo = xAxisInfo;
             _yAxisInfoList = yAxisInfoList;
+            _showDataPoints = showDataPoints;
+            _showHorizonTalAxis = showHorizontalAxis;
             // Unlike the parameterless constructor, the cursor here also shows the horizontal
             // line.
             cursorCoordinator.ShowHorizontalLine = true;
@@ -224,7 +226,65 @@ namespace FilterProDT.CustomControls
             _xAxisInfo = xAxisInfo;
             _yAxisInfoList = yAxisInfoList;
             _yAxisInfoSecList = yAxisInfoSecList;
+            _showDataPoints = showDataPoints;
+            _showHorizonTalAxis = showHorizontalAxis;
             cursorCoordinator.ShowHorizontalLine = true;
+        }
+
+        /// <summary>
+        /// Plots each AxisInfo of the Y list against log10 of the X data (Hz), and those of the secondary list on an
+        /// InjectedPlotter whose axis is drawn on the right. With ShowDataPoints each line gets a data-follow marker;
+        /// without ShowHorizonTalAxis the frequency axis is hidden. The view is fitted at the end.
+        /// </summary>
+        public void DrawPlots()
+        {
+            plotter.Title = _chartTitle;
+            plotter.MainHorizontalAxis.Title = _xAxisInfo.AxisTitle;
+            plotter.MainHorizontalAxis.LabelProvider = v => global::FilterPro.Common.Mathematics.Formatter.ConvertToUserFriendlyValue(
+                Math.Pow(10, v).ToString(System.Globalization.CultureInfo.CurrentCulture), global::FilterPro.Common.Enumerations.ElectricalUnitTypes.Frequency);
+            plotter.MainHorizontalAxis.Visibility = _showHorizonTalAxis ? Visibility.Visible : Visibility.Collapsed;
+
+            xDataSource = new EnumerableDataSource<double>(_xAxisInfo.AxisDataPoints);
+            xDataSource.SetXMapping(f => Math.Log10(f));
+
+            AddLineGraphs(plotter, _yAxisInfoList);
+
+            if (_yAxisInfoSecList != null && _yAxisInfoSecList.Count > 0)
+            {
+                InjectedPlotter innerPlotter = new InjectedPlotter();
+                plotter.Children.Add(innerPlotter);
+                AddLineGraphs(innerPlotter, _yAxisInfoSecList);
+            }
+
+            FitToView();
+        }
+
+        /// <summary>
+        /// The axis takes the first title given. Data-follow markers always go to the main plotter, where
+        /// CaptureChartImage looks for them.
+        /// </summary>
+        private void AddLineGraphs(ChartPlotter target, IList<AxisInfo> yAxisInfoList)
+        {
+            foreach (AxisInfo yAxisInfo in yAxisInfoList)
+            {
+                if (string.IsNullOrEmpty(target.MainVerticalAxis.Title))
+                {
+                    target.MainVerticalAxis.Title = yAxisInfo.AxisTitle;
+                }
+
+                yDataSource = new EnumerableDataSource<double>(yAxisInfo.AxisDataPoints);
+                yDataSource.SetYMapping(y => y);
+                LineGraph lineGraph = target.AddLineGraph(new CompositeDataSource(xDataSource, yDataSource),
+                    yAxisInfo.PlotColor, yAxisInfo.PlotLineThickness, yAxisInfo.AxisLegend);
+
+                if (_showDataPoints)
+                {
+                    DataFollowChart dataFollowChart = new DataFollowChart(lineGraph);
+                    dataFollowChart.MarkerPositionChanged += dataFollowChart_MarkerPositionChanged;
+                    listDataFollowCharts.Add(dataFollowChart);
+                    plotter.Children.Add(dataFollowChart);
+                }
+            }
         }
 
         public void CaptureChartImage(string fullFilePath)

@@ -87,8 +87,8 @@ namespace FilterProDT.CustomControls
                     // Phasor SK stages get 180 degrees added to both phase columns.
                     double addedphase;
                     // define Added Phase Adjustment which should be visible in datatable to users for Phasor
-                    if (this._filter.filterType == FilterType.Phasor
-                        && this._filter.filterTopology == FilterTopology.SK)
+                    if (this._filter.filterType == FilterType.AllPass
+                        && this._filter.filterTopology == FilterTopology.SallenKey)
                     {
                         // Adding 180 degree!
                         addedphase = 180;

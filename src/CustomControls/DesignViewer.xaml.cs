@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Media;
 using FilterPro.WPFReportViewer;
-using FilterPro.Common.DataTransferObjects;
 
 using FilterPro.Common.Enumerations;
 using FilterPro.Common.Mathematics;
@@ -139,7 +138,7 @@ namespace FilterProDT.CustomControls
                 // The inverting bandpass multiple-feedback stage is offset by 180 degrees so its
                 // phase is plotted relative to a non-inverting response. The offset comes from the
                 // active filter and is also applied to the reference curve.
-                if (_activeFilter.filterType == FilterType.Bandpass && _activeFilter.filterTopology == FilterTopology.Multiple_Feedback)
+                if (_activeFilter.filterType == FilterType.BandPass && _activeFilter.filterTopology == FilterTopology.MFB)
                 {
                     phaseoffset = 180;
                 }
@@ -472,7 +471,7 @@ namespace FilterProDT.CustomControls
                         break;
                     case "PhaseDelay":
                         // Shown as "Time Delay" and only for phase shifters with a positive delay.
-                        if ((ActiveFilter.filterSpec.PhaseDelay > 0) && (ActiveFilter.filterType == FilterType.Phase_Shifter))
+                        if ((ActiveFilter.filterSpec.PhaseDelay > 0) && (ActiveFilter.filterType == FilterType.AllPass))
                         {
                             designInformation = designInformation + "<b>Time Delay: </b> " + Formatter.ConvertToUserFriendlyValue(ActiveFilter.filterSpec.PhaseDelay.ToString(), ElectricalUnitTypes.Time) + "\t" ;
                             displayPropertyCount++;
@@ -483,7 +482,7 @@ namespace FilterProDT.CustomControls
                     case "PhaseShift":
                         // NaN is excluded explicitly because NaN != 0 is true. The equivalent
                         // angle 180 degrees away is shown alongside.
-                        if ((ActiveFilter.filterSpec.PhaseShift != 0) && !Double.IsNaN(ActiveFilter.filterSpec.PhaseShift) && ActiveFilter.filterType == FilterType.Phase_Shifter)
+                        if ((ActiveFilter.filterSpec.PhaseShift != 0) && !Double.IsNaN(ActiveFilter.filterSpec.PhaseShift) && ActiveFilter.filterType == FilterType.AllPass)
                         {
                             designInformation = designInformation + "<b>Phase Shift: </b> " + ActiveFilter.filterSpec.PhaseShift + " (or " + (ActiveFilter.filterSpec.PhaseShift + 180) + ") degrees\t" ;
                             displayPropertyCount++;

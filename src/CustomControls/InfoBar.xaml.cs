@@ -115,7 +115,7 @@ namespace FilterProDT.CustomControls
                             if (alterFilter.filterSpec.PassbandFrequency == 0)
                                 continue;
                             turnMe.Text = "Passband Frequency: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PassbandFrequency.ToString(), ElectricalUnitTypes.FREQUENCY) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PassbandFrequency.ToString(), ElectricalUnitTypes.Frequency) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -133,7 +133,7 @@ namespace FilterProDT.CustomControls
                             if (alterFilter.filterSpec.CenterFrequency == 0)
                                 continue;
                             turnMe.Text = "Center Frequency: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.CenterFrequency.ToString(), ElectricalUnitTypes.FREQUENCY) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.CenterFrequency.ToString(), ElectricalUnitTypes.Frequency) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -191,7 +191,7 @@ namespace FilterProDT.CustomControls
                             if (alterFilter.filterSpec.StopbandFrequency == 0 || alterFilter.filterSpec.ForcePoles)
                                 continue;
                             turnMe.Text = "Stopband Frequency: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.StopbandFrequency.ToString(), ElectricalUnitTypes.FREQUENCY) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.StopbandFrequency.ToString(), ElectricalUnitTypes.Frequency) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -209,7 +209,7 @@ namespace FilterProDT.CustomControls
                             if (alterFilter.filterSpec.PassbandBandwidth == 0)
                                 continue;
                             turnMe.Text = "Passband Bandwidth: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PassbandBandwidth.ToString(), ElectricalUnitTypes.FREQUENCY) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PassbandBandwidth.ToString(), ElectricalUnitTypes.Frequency) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -227,7 +227,7 @@ namespace FilterProDT.CustomControls
                               if (alterFilter.filterSpec.StopbandBandwidth == 0 || alterFilter.filterSpec.ForcePoles)
                                    continue;
                             turnMe.Text = "Stopband Bandwidth: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.StopbandBandwidth.ToString(), ElectricalUnitTypes.FREQUENCY) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.StopbandBandwidth.ToString(), ElectricalUnitTypes.Frequency) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -242,13 +242,13 @@ namespace FilterProDT.CustomControls
                             break;
 
                         case "PhaseDelay":
-                            // Shown only for BESSEL_MIN_PHASE_ERROR filters. Unlike the other
+                            // Shown only for AllPass filters. Unlike the other
                             // specs, a negative delay is also hidden. The entry is labelled Time
                             // Delay.
-                            if (alterFilter.filterSpec.PhaseDelay <= 0 || alterFilter.filterType != FilterType.BESSEL_MIN_PHASE_ERROR)
+                            if (alterFilter.filterSpec.PhaseDelay <= 0 || alterFilter.filterType != FilterType.AllPass)
                                 continue;
                             turnMe.Text = "Time Delay: ";
-                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PhaseDelay.ToString(), ElectricalUnitTypes.TIME) + "\t";
+                            runMe.Text = Formatter.ConvertToUserFriendlyValue(alterFilter.filterSpec.PhaseDelay.ToString(), ElectricalUnitTypes.Time) + "\t";
                             nextInline++;
                             if (nextInline / 4d <= 1)
                             {
@@ -266,7 +266,7 @@ namespace FilterProDT.CustomControls
                             // The NaN test is needed because NaN == 0 is false, so a NaN shift
                             // would otherwise be shown. The second angle is the value plus 180,
                             // e.g. -45 shows as -45 (or 135) degrees.
-                            if (alterFilter.filterSpec.PhaseShift == 0 || Double.IsNaN(alterFilter.filterSpec.PhaseShift) || alterFilter.filterType != FilterType.BESSEL_MIN_PHASE_ERROR)
+                            if (alterFilter.filterSpec.PhaseShift == 0 || Double.IsNaN(alterFilter.filterSpec.PhaseShift) || alterFilter.filterType != FilterType.AllPass)
                                 continue;
                             turnMe.Text = "Phase Shift: ";
                             runMe.Text = alterFilter.filterSpec.PhaseShift + " (or " + (alterFilter.filterSpec.PhaseShift + 180.0) + ") degrees\t";

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using FilterPro.Presenter.Interface;
 using FilterPro.Common;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -38,9 +37,9 @@ namespace FilterProDT.CustomControls
         {
         }
 
-        public void AddFilterStage(FilterControls.FilterStage filterStage)
+        public void AddFilterStage(object filterStage)
         {
-            filterStageStack.Children.Add(filterStage);
+            filterStageStack.Children.Add((FilterControls.FilterStage)filterStage);
         }
 
         public void ClearFilters()

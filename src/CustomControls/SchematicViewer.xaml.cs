@@ -61,6 +61,8 @@ namespace FilterProDT.CustomControls
         public SchematicViewer() : base()
         {
             InitializeComponent();
+            cmbResistorTolerance.ItemsSource = Enum.GetValues(typeof(StandardValuePrefferedValueSeries));
+            cmbCapacitorTolerance.ItemsSource = Enum.GetValues(typeof(StandardValuePrefferedValueSeries));
             // The handlers are kept in fields so that the ActiveFilter setter detaches and
             // reattaches the same delegate instances.
             cmbRessistorSelectionChangedEventHandler    = cmbResistorTolerance_SelectionChanged;

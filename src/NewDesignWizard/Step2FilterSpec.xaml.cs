@@ -1,5 +1,4 @@
 using FilterPro.Common;
-using FilterPro.Common.Tools;
 using FilterPro.Common.Mathematics;
 using System;
 using System.Windows;
@@ -304,8 +303,8 @@ namespace FilterProDT.NewDesignWizard
 
 		private void txtGainDB_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			// The dB box is bound to this control's property rather than to filterSpec, so its
-			// text is parsed here in the user's number format.
+			// The dB box is bound to the V/V box through DecToDBConverter; its text is parsed here
+			// in the user's number format for filterGainDB.
 			filterGainDB = DeFormatter.ConvertFromUserFriendlyValue(txtGainDB.Text);
 		}
 

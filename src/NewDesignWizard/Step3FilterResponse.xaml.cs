@@ -174,7 +174,7 @@ namespace FilterProDT.NewDesignWizard
                     double phaseFix;
                     // Sallen-Key bandstop phase is shifted half a turn. Arg lies in (-180°, 180°],
                     // so these curves fall in (0°, 360°]; e.g. -90° is plotted as 90°.
-                    if (filter.filterType == FilterType.Bandstop && filter.filterTopology == FilterTopology.SK)
+                    if (filter.filterType == FilterType.BandStop && filter.filterTopology == FilterTopology.SallenKey)
                     {
                         phaseFix = 180d;
                     }
@@ -196,7 +196,7 @@ namespace FilterProDT.NewDesignWizard
                 {
                     double phaseFix;
                     // Same shift in radians: Arg of -π/2 is plotted as π/2.
-                    if (filter.filterType == FilterType.Bandstop && filter.filterTopology == FilterTopology.SK)
+                    if (filter.filterType == FilterType.BandStop && filter.filterTopology == FilterTopology.SallenKey)
                     {
                         phaseFix = Math.PI;
                     }
@@ -261,11 +261,14 @@ namespace FilterProDT.NewDesignWizard
         #endregion
         #region event handlers
 
-        private void response_Loaded(object sender, RoutedEventArgs e)
+        private void filtersListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The Tag holds the selected filter's response, which CreatePlots compares against to
-            // thicken that curve; the plot is then rebuilt for the new selection.
-            this.filterResponse = ((TextBlock)sender).Tag.ToString();
+            // The selected filter's response is what CreatePlots compares against to thicken that
+            // curve; the plot is then rebuilt for the new selection.
+            Filter selected = this.filtersListBox.SelectedItem as Filter;
+            if (selected == null) return;
+            this.filterResponse = selected.filterResponse.ToString();
+            this.filterOrder = selected.filterSpec.FilterOrder.ToString();
             // The DataContext is inherited from filtersPanel. If FilterList is not a List<Filter>,
             // the ripple is not updated; when it is, the ripple is read from the first filter.
             List<Filter> filterList = this.filtersListBox.DataContext as List<Filter>;
@@ -276,11 +279,6 @@ namespace FilterProDT.NewDesignWizard
 
             this.ClearPlotArea();
             this.CreatePlots();
-        }
-
-        private void order_Loaded(object sender, RoutedEventArgs e)
-        {
-            this.filterOrder = ((TextBlock)sender).Text;
         }
 
         private void radioButton_Checked(object sender, RoutedEventArgs e)

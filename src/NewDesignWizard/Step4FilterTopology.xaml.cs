@@ -15,7 +15,7 @@ namespace FilterProDT.NewDesignWizard
         string _filterType;        
         string _filterOrder;
         /// <summary>
-        /// Holds the Tag text of the checked radio button, for example "Sallen Key".
+        /// Holds the Tag text of the checked radio button, a FilterTopology name such as "SallenKey".
         /// </summary>
         public static DependencyProperty filterTopologyProperty = DependencyProperty.Register(
                                              "filterTopology",

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using FilterPro.Common;
 using FilterPro.Common.Mathematics;
-using FilterProDT.FilterMathCore.Factory;
 
 namespace FilterProDT.CustomControls.FilterControls.Bandpass
 {

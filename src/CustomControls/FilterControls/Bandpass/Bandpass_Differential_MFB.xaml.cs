@@ -7,14 +7,13 @@ using FilterProDT;
 using FilterProDT.CustomControls;
 using FilterProDT.CustomControls.FilterControls;
 
-using FilterProDT.FilterViewsModels;
 
 using FilterPro.Common;
 using FilterPro.Presenter;
 
 namespace FilterProDT.CustomControls.FilterControls.Bandpass
 {
-	public partial class Bandpass_Differential_MFB : FilterPro.Common.FilterStage, FilterPro.Common.ITwoPoleMFB, FilterPro.Common.IOnePoleUnityGain
+	public partial class Bandpass_Differential_MFB : FilterStage, FilterPro.Common.ITwoPoleMFB, FilterPro.Common.IOnePoleUnityGain
 	{
         /// <summary>
         /// Holds the trimmed text of whichever box last got focus. All ten boxes share this one
@@ -71,12 +70,12 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
 		public string R1 
 		{
             get { return R1textBox.Text.Trim(); }
-            set { R1textBox.Text = value; }
+            set { R1textBox.Text = value; R1textBox_2.Text = value; }
         }
 		public string C1 
 		{
             get { return C1textBox.Text.Trim(); }
-            set { C1textBox.Text = value; }
+            set { C1textBox.Text = value; C1textBox_2.Text = value; }
         }
 		public string FilterStage 
 		{
@@ -134,12 +133,12 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
         public string R2 
 		{
             get { return R2textBox.Text.Trim(); }
-            set { R2textBox.Text = value; }
+            set { R2textBox.Text = value; R2textBox_2.Text = value; }
         }
         public string C2 
 		{
             get { return C2textBox.Text.Trim(); }
-            set { C2textBox.Text = value; }
+            set { C2textBox.Text = value; C2textBox_2.Text = value; }
         }
         public string R3 
 		{
@@ -229,7 +228,7 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
                     // Every component box's Tag must appear inside its Name. For example, "R1" is
                     // found in "R1textBox_2". A mismatch throws rather than report the wrong
                     // component.
-                    if (SIPO.Name.IndexOf(SIPO.Tag.ToString()) < 0) { throw new Exception(Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + SIPO.Tag.ToString() + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + SIPO.Name + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString()); }
+                    if (SIPO.Name.IndexOf(SIPO.Tag.ToString()) < 0) { throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + SIPO.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + SIPO.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString()); }
 
 
                 OnElementValueChanged(SIPO.Tag.ToString(), SIPO.Text, this.FilterStage, PassbandGain, FilterResponse, FilterTopology, ElementChanged);

@@ -9,7 +9,7 @@ namespace FilterProDT.CustomControls.FilterControls.Bandstop
     /// <summary>
     /// Interaction logic for Bandstop_2Pole_SK_NonUnityGain.xaml
     /// </summary>
-    public partial class Bandstop_2Pole_SK_NonUnityGain : FilterStage, ITwoPoleSK, IOnePoleUnityGain
+    public partial class Bandstop_2Pole_SK_NonUnityGain : FilterControls.FilterStage, ITwoPoleSK, IOnePoleUnityGain
     {
         /// <summary>
         /// Every editable box, including the gain box, needs all three handlers: GotFocus captures

@@ -10,7 +10,7 @@ namespace FilterProDT.CustomControls.FilterControls.Bandstop {
     /// <summary>
     /// Interaction logic for Bandstop_2Pole_SK_UnityGain.xaml
     /// </summary>
-    public partial class Bandstop_2Pole_SK_UnityGain : FilterStage, ITwoPoleSK, IOnePoleUnityGain {
+    public partial class Bandstop_2Pole_SK_UnityGain : FilterControls.FilterStage, ITwoPoleSK, IOnePoleUnityGain {
 
 
         #region ITwoPoleSK Members

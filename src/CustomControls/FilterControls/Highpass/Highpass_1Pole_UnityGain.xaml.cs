@@ -11,7 +11,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
     /// <summary>
     /// Interaction logic for Highpass_1Pole_UnityGain.xaml
     /// </summary>
-    public partial class Highpass_1Pole_UnityGain : FilterStage, IOnePoleUnityGain
+    public partial class Highpass_1Pole_UnityGain : FilterControls.FilterStage, IOnePoleUnityGain
     {
         #region Private data members
 

@@ -83,13 +83,13 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         public string R1
         {
             get { return R1textBox.Text.Trim(); }
-            set { R1textBox.Text = value; }
+            set { R1textBox.Text = value; R1textBox_2.Text = value; }
         }
 
         public string C1
         {
             get { return C1textBox.Text.Trim(); }
-            set { C1textBox.Text = value; }
+            set { C1textBox.Text = value; C1textBox_2.Text = value; }
         }
 
         #endregion
@@ -183,7 +183,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         public string C2
         {
             get { return C2textBox.Text.Trim(); }
-            set { C2textBox.Text = value; }
+            set { C2textBox.Text = value; C2textBox_2.Text = value; }
         }
 
         public string R3
@@ -195,7 +195,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         public string C3
         {
             get { return C3textBox.Text.Trim(); }
-            set { C3textBox.Text = value; }
+            set { C3textBox.Text = value; C3textBox_2.Text = value; }
         }
 
         public string R4
@@ -259,7 +259,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
                     // with no Tag fails here with a null reference.
                     if (txtElement.Name.IndexOf(txtElement.Tag.ToString()) < 0)
                     {
-                        throw new System.Exception(Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + txtElement.Tag.ToString() + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + txtElement.Name + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString());
+                        throw new System.Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + txtElement.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + txtElement.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString());
                     }       
                     else
                     {

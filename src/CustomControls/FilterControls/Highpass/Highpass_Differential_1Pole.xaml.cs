@@ -35,6 +35,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
             set
             {
                 R1textBox.Text = value;
+                R1textBox_2.Text = value;
             }
         }
 
@@ -44,7 +45,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         public string R2
         {
             get { return R2textBox.Text.Trim(); }
-            set { R2textBox.Text = value; }
+            set { R2textBox.Text = value; R2textBox_2.Text = value; }
         }
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         public string C1
         {
             get { return C1textBox.Text.Trim(); }
-            set { C1textBox.Text = value; }
+            set { C1textBox.Text = value; C1textBox_2.Text = value; }
         }
 
         /// <summary>

@@ -176,7 +176,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
                 if (inputSender.Name.IndexOf(inputSender.Tag.ToString()) < 0)
                 {
                     // All textbox names and xaml name tags must match so if they don't there is a problem!
-                    throw new Exception(Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + inputSender.Tag.ToString() + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + inputSender.Name + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + ToString());
+                    throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + inputSender.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + inputSender.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + ToString());
                 }
 
                 // Notify the Observers that something was changed.

@@ -69,13 +69,13 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
         {
             // Component getters trim surrounding whitespace; setters store the value as given.
             get { return R1textBox.Text.Trim(); }
-            set { R1textBox.Text = value; }
+            set { R1textBox.Text = value; R1textBox_2.Text = value; }
         }
 
         public string C1
         {
             get { return C1textBox.Text.Trim(); }
-            set { C1textBox.Text = value; }
+            set { C1textBox.Text = value; C1textBox_2.Text = value; }
         }
  
         public string FilterStage
@@ -151,7 +151,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
         public string R2
         {
             get { return R2textBox.Text.Trim(); }
-            set { R2textBox.Text = value; }
+            set { R2textBox.Text = value; R2textBox_2.Text = value; }
         }
 
         public string C2
@@ -163,7 +163,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
         public string R3
         {
             get { return R3textBox.Text.Trim(); }
-            set { R3textBox.Text = value; }
+            set { R3textBox.Text = value; R3textBox_2.Text = value; }
         }
 
         /// <summary>

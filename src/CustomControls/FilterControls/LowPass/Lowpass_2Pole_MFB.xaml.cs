@@ -156,6 +156,10 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
                 text_R3.Text = value;
             }
         }
+        public string C3 { get; set; }
+        public string R4 { get; set; }
+        public string R5 { get; set; }
+        public string PassbandBandwidth { get; set; }
 
         #region IElementEvents Members
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using FilterPro.Common;
 using FilterPro.Common.Mathematics;
-using FilterProDT.FilterMathCore.Factory;
 using System.Windows.Markup;
 
 namespace FilterProDT.CustomControls.FilterControls.LowPass

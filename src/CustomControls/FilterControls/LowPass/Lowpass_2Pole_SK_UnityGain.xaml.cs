@@ -68,6 +68,12 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
             get { return this.text_C2.Text; }
             set { this.text_C2.Text = value; }
         }                
+
+        public String C3 { get; set; }
+        public String R3 { get; set; }
+        public String R4 { get; set; }
+        public String R5 { get; set; }
+        public String PassbandBandwidth { get; set; }
                 
         #region Public Properties
         public String R1
@@ -174,7 +180,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
                 {
                     e.Handled = true;
                     // All textbox names and xaml name tags must match so if they don't there is a problem!
-                    throw new Exception(Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + inputSender.Tag.ToString() + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + inputSender.Name + Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + ToString());
+                    throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + inputSender.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + inputSender.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + ToString());
                 }
 
                 // Notify the Observers that something was changed.

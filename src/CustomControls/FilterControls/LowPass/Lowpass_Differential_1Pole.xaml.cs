@@ -93,7 +93,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
             // Reads only the Vin+ row box. Getters trim the text, but setters store it exactly as
             // given.
             get { return R1textBox.Text.Trim(); }
-            set { R1textBox.Text = value; }
+            set { R1textBox.Text = value; R1textBox_2.Text = value; }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
         public string C1
         {
             get { return C1textBox.Text.Trim(); }
-            set { C1textBox.Text = value; }
+            set { C1textBox.Text = value; C1textBox_2.Text = value; }
         }
 
         /// <summary>
@@ -310,8 +310,10 @@ namespace FilterProDT.CustomControls.FilterControls.LowPass
         {
             // Like R1 and C1, this reads only the Vin+ row box.
             get { return R2textBox.Text.Trim(); }
-            set { R2textBox.Text = value; }
+            set { R2textBox.Text = value; R2textBox_2.Text = value; }
         }
+
+        public string R3 { get; set; }
 
         #endregion IOnePoleUnityGain Implementation
     }
