@@ -1151,7 +1151,13 @@ namespace FilterProDT
         private void ReloadData(object sender, RoutedEventArgs e)
         {
             // sender and e are unused. The signature only lets this method be wired directly as a
-            // routed event handler.
+            // routed event handler. The file watchers call it from worker threads, where
+            // FindResource throws, so their reloads are handed to the window's thread.
+            if (!CheckAccess())
+            {
+                Dispatcher.BeginInvoke(new Action(() => ReloadData(sender, e)));
+                return;
+            }
             DesignTreeModel model = GetDesignTreeModel();
             model.RefreshData();
         }

@@ -117,16 +117,17 @@ namespace FilterProDT.CustomControls.FilterControls
         {
             for (int filterStageCount = 0; filterStageCount < filterStage.Children.Count; filterStageCount++)
             {
-                // Every child must be a FilterStage whose Content is a Grid, or these casts fail.
+                // Every child must be a FilterStage whose Content is a Panel (a Grid, Canvas or
+                // StackPanel), or these casts fail.
                 FilterStage s = (FilterStage)filterStage.Children[filterStageCount];
 
-                // Only direct children of the Grid are checked, so text boxes nested deeper are
+                // Only direct children of the Panel are checked, so text boxes nested deeper are
                 // skipped.
-                for (int i = 0; i < ((Grid)s.Content).Children.Count; i++)
+                for (int i = 0; i < ((Panel)s.Content).Children.Count; i++)
                 {
-                    if (((Grid)s.Content).Children[i] is TextBox)
+                    if (((Panel)s.Content).Children[i] is TextBox)
                     {
-                        TextBox T = (TextBox)((Grid)s.Content).Children[i];
+                        TextBox T = (TextBox)((Panel)s.Content).Children[i];
                         System.Console.WriteLine(T.Name);
                         if (!double.IsNaN(T.Width))
                         {
