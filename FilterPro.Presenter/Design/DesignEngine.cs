@@ -183,21 +183,37 @@ namespace FilterPro.Presenter.Design
             var groupDelay = new SortedDictionary<double, double>();
             foreach (double hz in Frequencies)
             {
-                var s = new NComplex(0, 2 * Math.PI * hz);
-                NComplex product = NComplex.One, slope = NComplex.Zero;
-                foreach (Rational part in parts)
+                NComplex change;
+                NComplex h = Point(parts, direct, chain, hz, out change);
+                // d ln H/dω = (dH/dω) / H; its imaginary part is the phase slope. On a zero of H right on
+                // the grid (a notch) the phase jumps and has no slope: the delay just beside it is taken.
+                double delay = -(change / h).Imaginary;
+                if (!(h.Magnitude > 1e-9 * change.Magnitude * 2 * Math.PI * hz))
                 {
-                    product *= part.Evaluate(s);
-                    slope += part.Slope(hz);
+                    NComplex beside = Point(parts, direct, chain, hz * (1 + 1e-6), out change);
+                    delay = -(change / beside).Imaginary;
                 }
-                NComplex h = direct + chain * product;
-                // d ln H/dω = chain · product · Σ d ln part/dω / H; its imaginary part is the phase slope.
-                double delay = h == NComplex.Zero ? 0 : -(chain * product * slope / h).Imaginary;
                 transferFunction[hz] = new Complex(h.Real, h.Imaginary);
                 groupDelay[hz] = double.IsNaN(delay) ? 0 : delay * 1e6;
             }
             filter.TransferFunction = transferFunction;
             filter.GroupDelay = groupDelay;
+        }
+
+        /// <summary>
+        /// H = direct + chain · Π parts at f, and dH/dω = chain · product · Σ d ln part/dω.
+        /// </summary>
+        private static NComplex Point(List<Rational> parts, double direct, double chain, double hz, out NComplex change)
+        {
+            var s = new NComplex(0, 2 * Math.PI * hz);
+            NComplex product = NComplex.One, slope = NComplex.Zero;
+            foreach (Rational part in parts)
+            {
+                product *= part.Evaluate(s);
+                slope += part.Slope(hz);
+            }
+            change = chain * product * slope;
+            return direct + chain * product;
         }
 
         private static bool IsBandStopMfb(Filter filter)

@@ -20,11 +20,16 @@ namespace FilterPro.Presenter.Design
         /// <summary>
         /// Replaces the stage's elements by the circuit of StageCircuit.KindOf (set FilterStageGain
         /// first: exactly 1 selects a unity circuit) and stores the figures of the result. A
-        /// band-stop MFB last stage keeps its summing resistors R4-R7.
+        /// band-stop MFB last stage keeps its summing resistors R4-R7. An f0 or Q that is no positive
+        /// number (a stage whose edited parts are unstable) throws an ArgumentException.
         /// </summary>
         public static void Build(Filter filter, FilterStage stage, double f0, double q, double gain, double seedCap)
         {
             StageKind kind = StageCircuit.KindOf(filter, stage);
+            if (!(f0 > 0 && f0 < double.PositiveInfinity) || (kind > StageKind.AllPass1 && !(q > 0 && q < double.PositiveInfinity)))
+            {
+                throw new ArgumentException("The stage's parts give no stable response; correct them before changing its gain.");
+            }
             double c = seedCap > 0 ? seedCap : AutomaticCapacitor(f0);
             double w = 2 * Math.PI * f0;
             var parts = new List<Element>();

@@ -192,6 +192,9 @@ namespace FilterPro.Tests
             Assert.Equal(0, Db(filter, 10), 2);
             Assert.Equal(0, Db(filter, Grid(5)), 2);
             Assert.True(Db(filter, 1000) <= -40);
+            // The notch lies on the grid: its delay continues the curve beside it.
+            double beside = (filter.GroupDelay[Grid(2.99)] + filter.GroupDelay[Grid(3.01)]) / 2;
+            Assert.Equal(beside, filter.GroupDelay[1000], 0.05 * Math.Abs(beside));
         }
 
         [Fact]

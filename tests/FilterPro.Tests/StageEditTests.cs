@@ -174,6 +174,22 @@ namespace FilterPro.Tests
         }
 
         [Fact]
+        public void GainEditOnAStageMadeUnstableIsReportedAndTheDesignStays()
+        {
+            TestMainView view = OpenSallenKeyLowPass(2);
+            string c1 = Formatter.FormatCapacitorValueUserFriendly(Value(view.ActiveFilter.GetFilterStageByNumber(1), "C1").ToString(CultureInfo.CurrentCulture));
+            Edit(view, "C1", c1, "2");
+            Edit(view, "R4", "1M", GainText(view.ActiveFilter.GetFilterStageByNumber(1)));
+            Filter unstable = view.ActiveFilter;
+            Assert.True(unstable.GetFilterStageByNumber(1).FilterStageQ < 0);
+
+            Edit(view, "C1", c1, "1");
+
+            Assert.Single(view.Errors);
+            Assert.Same(unstable, view.ActiveFilter);
+        }
+
+        [Fact]
         public void E12MovesEveryResistorOntoE12AndTheCurveFollows()
         {
             TestMainView view = OpenSallenKeyLowPass(3);
