@@ -65,22 +65,7 @@ namespace FilterPro.Presenter.Design
         /// </summary>
         public void BuildFilterParameters()
         {
-            FilterResponse response;
-            try
-            {
-                response = _designView.filterResponse;
-            }
-            catch (ArgumentException)
-            {
-                // Nothing was picked in step 3: a single candidate is the only possible choice.
-                IList<Filter> candidates = _designView.filterList;
-                if (candidates == null || candidates.Count != 1)
-                {
-                    throw new InvalidOperationException("Select a filter response in step 3.");
-                }
-                response = candidates[0].filterResponse;
-            }
-            _designView.filter = DesignEngine.Synthesize(_designView.filterSpec, _designView.filterType, response, _designView.filterTopology);
+            _designView.filter = DesignEngine.Synthesize(_designView.filterSpec, _designView.filterType, _designView.filterResponse, _designView.filterTopology);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace FilterPro.Tests
 {
     public class DesignEngineTests
     {
-        private sealed class TestDesignView : IDesignView
+        internal sealed class TestDesignView : IDesignView
         {
             public readonly List<string> Errors = new List<string>();
 

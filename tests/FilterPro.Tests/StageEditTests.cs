@@ -27,39 +27,20 @@ namespace FilterPro.Tests
             public DesignPresenter Presenter { get; set; }
         }
 
-        private sealed class WizardView : IDesignView
-        {
-            public void ShowErrorMessage(string message, string title)
-            {
-                throw new InvalidOperationException(message);
-            }
-
-            public FilterType filterType { get; set; }
-
-            public FilterSpec filterSpec { get; set; }
-
-            public FilterResponse filterResponse { get; set; }
-
-            public FilterTopology filterTopology { get; set; }
-
-            public Filter filter { get; set; }
-
-            public IList<Filter> filterList { get; set; }
-        }
-
         /// <summary>
         /// A Butterworth Sallen-Key low-pass (1 kHz) as the wizard finishes it, open in a main view as a
         /// saved design.
         /// </summary>
         internal static TestMainView OpenSallenKeyLowPass(int order)
         {
-            var wizard = new WizardView
+            var wizard = new DesignEngineTests.TestDesignView(FilterType.LowPass)
             {
-                filterType = FilterType.LowPass,
-                filterSpec = new FilterSpec { Gain = 1, PassbandFrequency = 1000, StopbandFrequency = 5000, StopbandAttenuation = -45, FilterOrder = order },
                 filterResponse = FilterResponse.Butterworth,
                 filterTopology = FilterTopology.SallenKey
             };
+            wizard.filterSpec.PassbandFrequency = 1000;
+            wizard.filterSpec.StopbandFrequency = 5000;
+            wizard.filterSpec.FilterOrder = order;
             new DesignPresenter(wizard).BuildFilterParameters();
             var view = new TestMainView { ActiveFilter = wizard.filter };
             view.Presenter = new DesignPresenter(view);
