@@ -146,7 +146,7 @@ namespace FilterProDT
                             value.DiskLocation = _activeFilter.DiskLocation;
                         }
                     }
-                    Title = _productTitle + " - " + (value.DiskLocation == string.Empty ? " - Untitled" : value.DiskLocation);
+                    Title = _productTitle + " - " + (value.DiskLocation == string.Empty ? "Untitled" : value.DiskLocation);
 
                     _activeFilter = value;
                     if (_activeFilter.IsFilterSaved == false)
@@ -629,13 +629,13 @@ namespace FilterProDT
                 }
                 if (Path.GetInvalidFileNameChars().Any(_char => name.Contains(_char)))
                 {
-                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorMessage, MessageBoxButton.OK,
+                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorCaption, MessageBoxButton.OK,
                                     MessageBoxImage.Error);
                     return;
                 }
                 if (1 == name.Length && name.Contains("."))
                 {
-                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorMessage, MessageBoxButton.OK,
+                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorCaption, MessageBoxButton.OK,
                                     MessageBoxImage.Error);
                     return;
                 }
@@ -972,11 +972,12 @@ namespace FilterProDT
         /// <param name="newFilePath">New File path that will be updated to Window Title</param>
         private void UpdateWindowTitle(string currentFilePath, string newFilePath)
         {
-            // The title is rewritten only when it exactly equals the literal prefix plus the old
-            // path. Any other title, including one that ends in " *", is left unchanged.
+            // The title and the open design's path are rewritten only when the title exactly equals
+            // the literal prefix plus the old path. Any other title, including one that ends in " *", is left unchanged.
             if (Title.Equals("FilterPro Desktop - " + currentFilePath))
             {
                 Title = "FilterPro Desktop - " + newFilePath;
+                _activeFilter.DiskLocation = newFilePath;
             }
         }
 
@@ -1754,7 +1755,7 @@ namespace FilterProDT
                 {
                     try
                     {
-                        SaveCurrentDesign(false, true);
+                        if (SaveCurrentDesign(false, true) == MessageBoxResult.Cancel) return;
 
                         Settings.Default.SessionFilter = null;
                         Settings.Default.ShowReferenceCurves = false;
