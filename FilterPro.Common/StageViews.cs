@@ -46,7 +46,10 @@ namespace FilterPro.Common
         string R3 { get; set; }
     }
 
-    public interface ITwoPoleSK : IFilterStageView
+    /// <summary>
+    /// Members SchematicViewer sets on every two-pole stage control.
+    /// </summary>
+    public interface ITwoPole : IFilterStageView
     {
         string C1 { get; set; }
 
@@ -67,25 +70,12 @@ namespace FilterPro.Common
         string PassbandBandwidth { get; set; }
     }
 
-    public interface ITwoPoleMFB : IFilterStageView
+    public interface ITwoPoleSK : ITwoPole
     {
-        string C1 { get; set; }
+    }
 
-        string C2 { get; set; }
-
-        string C3 { get; set; }
-
-        string R1 { get; set; }
-
-        string R2 { get; set; }
-
-        string R3 { get; set; }
-
-        string R4 { get; set; }
-
-        string R5 { get; set; }
-
-        string PassbandBandwidth { get; set; }
+    public interface ITwoPoleMFB : ITwoPole
+    {
     }
 
     /// <summary>
