@@ -8,10 +8,5 @@ namespace FilterPro.Common.Mathematics
         {
             return radians * 180 / Math.PI;
         }
-
-        public static double ConvertDegreesToRadians(double degrees)
-        {
-            return degrees * Math.PI / 180;
-        }
     }
 }

@@ -200,15 +200,6 @@ namespace FilterPro.Presenter.Design
         }
 
         /// <summary>
-        /// H(j2πf) as the model's complex number.
-        /// </summary>
-        public FilterPro.Common.Mathematics.Complex At(double hz)
-        {
-            NComplex h = Evaluate(new NComplex(0, 2 * Math.PI * hz));
-            return new FilterPro.Common.Mathematics.Complex(h.Real, h.Imaginary);
-        }
-
-        /// <summary>
         /// d ln H(jω) / dω at f: its imaginary part is the phase slope, so the group delay is
         /// minus that. A zero on the jω axis itself adds nothing.
         /// </summary>

@@ -19,7 +19,6 @@ namespace Microsoft.Research.DynamicDataDisplay
     /// </summary>
     public interface IPlotterElement
     {
-        ChartPlotter Plotter { get; }
         void OnPlotterAttached(ChartPlotter plotter);
         void OnPlotterDetaching(ChartPlotter plotter);
     }
@@ -319,22 +318,6 @@ namespace Microsoft.Research.DynamicDataDisplay
                 base.RemoveItem(index);
             }
 
-            protected override void SetItem(int index, IPlotterElement item)
-            {
-                Detach(this[index]);
-                base.SetItem(index, item);
-                Attach(item);
-            }
-
-            protected override void ClearItems()
-            {
-                foreach (IPlotterElement item in this)
-                {
-                    Detach(item);
-                }
-                base.ClearItems();
-            }
-
             private void Attach(IPlotterElement item)
             {
                 if (item is UIElement)
@@ -363,11 +346,6 @@ namespace Microsoft.Research.DynamicDataDisplay
     /// </summary>
     public class InjectedPlotter : ChartPlotter, IPlotterElement
     {
-        public ChartPlotter Plotter
-        {
-            get { return ParentPlotter; }
-        }
-
         public void OnPlotterAttached(ChartPlotter plotter)
         {
             ParentPlotter = plotter;

@@ -52,11 +52,6 @@ namespace Microsoft.Research.DynamicDataDisplay
             double xMin = Math.Min(XMin, other.XMin), yMin = Math.Min(YMin, other.YMin);
             return new DataRect(xMin, yMin, Math.Max(XMax, other.XMax) - xMin, Math.Max(YMax, other.YMax) - yMin);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0}, {1}) {2} x {3}", XMin, YMin, Width, Height);
-        }
     }
 
     public static class PointsExtensions

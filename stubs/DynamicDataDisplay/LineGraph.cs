@@ -5,16 +5,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 
 namespace Microsoft.Research.DynamicDataDisplay
 {
     public class LineGraph : PlotterElement
     {
-        private IPointDataSource _dataSource;
+        private readonly IPointDataSource _dataSource;
         private Brush _stroke = Brushes.Black;
         private double _strokeThickness = 1;
-        private PointMarker _marker;
 
         public LineGraph(IPointDataSource dataSource)
         {
@@ -24,7 +22,6 @@ namespace Microsoft.Research.DynamicDataDisplay
         public IPointDataSource DataSource
         {
             get { return _dataSource; }
-            set { _dataSource = value; InvalidateVisual(); }
         }
 
         public Brush Stroke
@@ -37,15 +34,6 @@ namespace Microsoft.Research.DynamicDataDisplay
         {
             get { return _strokeThickness; }
             set { _strokeThickness = value; InvalidateVisual(); }
-        }
-
-        /// <summary>
-        /// Drawn at every data point when set.
-        /// </summary>
-        public PointMarker Marker
-        {
-            get { return _marker; }
-            set { _marker = value; InvalidateVisual(); }
         }
 
         /// <summary>
@@ -88,7 +76,6 @@ namespace Microsoft.Research.DynamicDataDisplay
             {
                 return;
             }
-            List<Point> screen = new List<Point>();
             StreamGeometry geometry = new StreamGeometry();
             using (StreamGeometryContext context = geometry.Open())
             {
@@ -110,18 +97,10 @@ namespace Microsoft.Research.DynamicDataDisplay
                         context.BeginFigure(s, false, false);
                         open = true;
                     }
-                    screen.Add(s);
                 }
             }
             geometry.Freeze();
             dc.DrawGeometry(null, new Pen(_stroke, _strokeThickness) { LineJoin = PenLineJoin.Round }, geometry);
-            if (_marker != null)
-            {
-                foreach (Point s in screen)
-                {
-                    _marker.Render(dc, s);
-                }
-            }
         }
     }
 }

@@ -97,8 +97,9 @@ namespace FilterPro.Tests
             for (int i = 0; i <= 8 * 37; i++)
             {
                 double f = Math.Pow(10, i / 37.0);
-                var s = new Complex(0, f / 1000);
-                curve[f] = new Complex(1, 0) / (s * s + Math.Sqrt(2) * s + 1);
+                var s = new System.Numerics.Complex(0, f / 1000);
+                System.Numerics.Complex h = 1 / (s * s + Math.Sqrt(2) * s + 1);
+                curve[f] = new Complex(h.Real, h.Imaginary);
             }
             filter.TransferFunction = curve;
 

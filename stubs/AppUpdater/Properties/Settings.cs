@@ -27,7 +27,6 @@ namespace AppUpdater.Properties
                 string path = (string)this["MSI_FILE_FULLPATH"];
                 return string.IsNullOrEmpty(path) ? Path.Combine(Path.GetTempPath(), "Update.msi") : path;
             }
-            set { this["MSI_FILE_FULLPATH"] = value; }
         }
 
         [UserScopedSetting]
