@@ -16,8 +16,8 @@ namespace FilterPro.DesignReport
         private readonly string _title;
         private readonly string _designInformation;
         private readonly string _author;
+        private readonly List<ReportPage> _reportPages = new List<ReportPage>();
         private List<LayoutPage> _pages;
-        private bool _disposed;
 
         public DesignReport(string title, string designInformation, string author)
         {
@@ -26,26 +26,13 @@ namespace FilterPro.DesignReport
             _author = author;
         }
 
-        public IList<ReportPage> ReportPages { get; } = new List<ReportPage>();
-
-        private List<LayoutPage> Pages
+        public IList<ReportPage> ReportPages
         {
-            get
-            {
-                if (_disposed)
-                {
-                    throw new ObjectDisposedException(nameof(DesignReport));
-                }
-                return _pages ?? throw new InvalidOperationException("The design report has not been generated.");
-            }
+            get { return _reportPages; }
         }
 
         public void GenerateReport()
         {
-            if (_disposed)
-            {
-                throw new ObjectDisposedException(nameof(DesignReport));
-            }
             using (var layout = new ReportLayout())
             {
                 layout.Header(_title, _designInformation);
@@ -65,7 +52,7 @@ namespace FilterPro.DesignReport
             {
                 document.Info.Title = _title;
                 document.Info.Author = _author;
-                foreach (LayoutPage page in Pages)
+                foreach (LayoutPage page in _pages)
                 {
                     PdfPage pdfPage = document.AddPage();
                     pdfPage.Width = XUnit.FromPoint(page.Width);
@@ -99,12 +86,11 @@ namespace FilterPro.DesignReport
 
         public void SaveDesignReportAsXPS(string path)
         {
-            XpsReportWriter.Write(Pages, path);
+            XpsReportWriter.Write(_pages, path);
         }
 
         public void Dispose()
         {
-            _disposed = true;
             _pages = null;
         }
     }

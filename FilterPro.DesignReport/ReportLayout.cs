@@ -14,17 +14,22 @@ namespace FilterPro.DesignReport
     /// </summary>
     internal sealed class LayoutPage
     {
+        private readonly List<PageItem> _items = new List<PageItem>();
+
         internal LayoutPage(double width, double height)
         {
             Width = width;
             Height = height;
         }
 
-        internal double Width { get; }
+        internal double Width { get; private set; }
 
-        internal double Height { get; }
+        internal double Height { get; private set; }
 
-        internal List<PageItem> Items { get; } = new List<PageItem>();
+        internal List<PageItem> Items
+        {
+            get { return _items; }
+        }
     }
 
     /// <summary>
@@ -54,18 +59,34 @@ namespace FilterPro.DesignReport
         private readonly XGraphics _measure = XGraphics.CreateMeasureContext(new XSize(PageWidth, PageHeight), XGraphicsUnit.Point, XPageDirection.Downwards);
         private bool _landscape;
         private int _sections;
+        private readonly List<LayoutPage> _pages = new List<LayoutPage>();
 
-        internal List<LayoutPage> Pages { get; } = new List<LayoutPage>();
+        internal List<LayoutPage> Pages
+        {
+            get { return _pages; }
+        }
 
         internal double Y { get; set; }
 
-        internal double Top => Margin;
+        internal double Top
+        {
+            get { return Margin; }
+        }
 
-        internal double Left => Margin;
+        internal double Left
+        {
+            get { return Margin; }
+        }
 
-        internal double Right => Pages[Pages.Count - 1].Width - Margin;
+        internal double Right
+        {
+            get { return Pages[Pages.Count - 1].Width - Margin; }
+        }
 
-        internal double Bottom => Pages[Pages.Count - 1].Height - Margin - 2 * FooterSize;
+        internal double Bottom
+        {
+            get { return Pages[Pages.Count - 1].Height - Margin - 2 * FooterSize; }
+        }
 
         public void Dispose()
         {

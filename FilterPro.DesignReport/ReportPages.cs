@@ -16,7 +16,7 @@ namespace FilterPro.DesignReport
             Title = title;
         }
 
-        public string Title { get; }
+        public string Title { get; private set; }
 
         internal abstract void Lay(ReportLayout layout);
     }
@@ -95,11 +95,6 @@ namespace FilterPro.DesignReport
         internal override void Lay(ReportLayout layout)
         {
             layout.Section(Title, Orientation == TableOrientation.Landscape);
-            if (ContentTable == null)
-            {
-                return;
-            }
-
             string[] header = ContentTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
             string[][] rows = ContentTable.Rows.Cast<DataRow>()
                 .Select(r => r.ItemArray.Select(v => Convert.ToString(v, CultureInfo.CurrentCulture)).ToArray()).ToArray();

@@ -139,7 +139,7 @@ namespace FilterProDT
                 if (null != value)
                 {
                     //Migration scenario.
-                    if (_isInEditDesignMode || designViewer.SchematicViewer.IsBtnResetEnabled)
+                    if (_isInEditDesignMode || Settings.Default.ShowReferenceCurves)
                     {
                         if (null != _activeFilter)
                         {
@@ -629,13 +629,13 @@ namespace FilterProDT
                 }
                 if (Path.GetInvalidFileNameChars().Any(_char => name.Contains(_char)))
                 {
-                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorCaption, MessageBoxButton.OK,
+                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorMessage, MessageBoxButton.OK,
                                     MessageBoxImage.Error);
                     return;
                 }
                 if (1 == name.Length && name.Contains("."))
                 {
-                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorCaption, MessageBoxButton.OK,
+                    MessageBox.Show(MessagesResource.InvalidFolderNameErrorMessage, MessagesResource.FolderCreationErrorMessage, MessageBoxButton.OK,
                                     MessageBoxImage.Error);
                     return;
                 }
@@ -1745,8 +1745,8 @@ namespace FilterProDT
                 if (fileName.LastIndexOf(".fpf") == fileName.Length - 1 - 3)
                 {
                     _isDesignFileChanged = true;
-                    _designPresenter.Migrate20DesignFile(fileName);
                     Settings.Default.ShowReferenceCurves = false;
+                    _designPresenter.Migrate20DesignFile(fileName);
 
                     Settings.Default.SessionFilter = _activeFilter.Clone() as Filter;
                     Title = string.Format("{0} - {1}", _productTitle, fileName);

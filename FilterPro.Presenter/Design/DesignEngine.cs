@@ -91,15 +91,19 @@ namespace FilterPro.Presenter.Design
             if (!HasFrequencies(design, type))
             {
                 throw new ArgumentException(type == FilterType.BandPass || type == FilterType.BandStop
-                    ? "The center frequency and the passband bandwidth must be set."
-                    : "The passband frequency must be set.");
+                    ? Resources.CENTER_FREQUENCY_AND_BANDWIDTH_NOT_SET
+                    : Resources.PASSBAND_FREQUENCY_NOT_SET);
             }
             int order = RequiredOrder(design, type, response);
             if (order == 0)
             {
-                throw new InvalidOperationException(type == FilterType.AllPass ? "The phase shift or delay must be set." : Resources.ORDER_GREATERTHAN_TEN);
+                throw new InvalidOperationException(type == FilterType.AllPass ? Resources.PHASE_NOT_SET : Resources.ORDER_GREATERTHAN_TEN);
             }
             design.NumberOfPoles = order;
+            if (Prototype.Ripple(response) > 0)
+            {
+                design.PassbandRipple = Prototype.Ripple(response);
+            }
             var filter = new Filter
             {
                 filterSpec = design,
@@ -356,7 +360,7 @@ namespace FilterPro.Presenter.Design
             int attenuating = sections.Count(canAttenuate);
             if (attenuating == 0)
             {
-                throw new ArgumentException("A gain below 1 V/V needs the MFB or a fully differential topology.");
+                throw new ArgumentException(Resources.GAIN_BELOW_ONE_NEEDS_MFB);
             }
             return sections.Select(section => canAttenuate(section) ? Math.Pow(gain, 1.0 / attenuating) : 1.0).ToList();
         }

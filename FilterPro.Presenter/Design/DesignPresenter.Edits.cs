@@ -43,11 +43,11 @@ namespace FilterPro.Presenter.Design
 
             Element element = stage.GetElementByID(e.Data.ElementID);
             double value = double.NaN;
-            bool isPartEdit = element != null && e.Data.ElementValue != FormatElementValue(element);
+            bool isPartEdit = element != null && e.Data.ElementValue != FormatElementValue(stage, element);
             if (isPartEdit)
             {
                 value = DeFormatter.ConvertFromUserFriendlyValue(e.Data.ElementValue);
-                isPartEdit = value != GetElementValue(element);
+                isPartEdit = value != StageCircuit.Value(stage, element.ID);
             }
 
             if (!isGainEdit && !isPartEdit)
@@ -121,7 +121,7 @@ namespace FilterPro.Presenter.Design
                 {
                     if ((element is Resistor) == resistors)
                     {
-                        SetElementValue(element, RoundToSeries(GetElementValue(element), series));
+                        SetElementValue(element, RoundToSeries(StageCircuit.Value(stage, element.ID), series));
                     }
                 }
                 StageCircuit.Analyse(copy, stage);
@@ -140,12 +140,6 @@ namespace FilterPro.Presenter.Design
             _mainView.ActiveFilter = copy;
         }
 
-        private static double GetElementValue(Element element)
-        {
-            var resistor = element as Resistor;
-            return resistor != null ? resistor.Resistance : ((Capacitor)element).Capacitance;
-        }
-
         private static void SetElementValue(Element element, double value)
         {
             var resistor = element as Resistor;
@@ -162,9 +156,9 @@ namespace FilterPro.Presenter.Design
         /// <summary>
         /// The text SchematicViewer shows for the element.
         /// </summary>
-        private static string FormatElementValue(Element element)
+        private static string FormatElementValue(FilterStage stage, Element element)
         {
-            string value = GetElementValue(element).ToString(CultureInfo.CurrentCulture);
+            string value = StageCircuit.Value(stage, element.ID).ToString(CultureInfo.CurrentCulture);
             return element is Resistor ? Formatter.FormatResistorValueUserFriendly(value) : Formatter.FormatCapacitorValueUserFriendly(value);
         }
 

@@ -68,7 +68,7 @@ namespace FilterPro.Presenter.Design
                     new XAttribute("Bandwidth", stage.FilterStageBandwidth),
                     stage.ElementList.Select(element => new XElement(element is Resistor ? "Resistor" : "Capacitor",
                         new XAttribute("ID", element.ID),
-                        new XAttribute("Value", GetElementValue(element)),
+                        new XAttribute("Value", StageCircuit.Value(stage, element.ID)),
                         element.PartNumber == null ? null : new XAttribute("PartNumber", element.PartNumber),
                         element.Description == null ? null : new XAttribute("Description", element.Description),
                         element.Manufacturer == null ? null : new XAttribute("Manufacturer", element.Manufacturer))))));

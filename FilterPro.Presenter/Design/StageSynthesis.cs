@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using FilterPro.Common;
 using FilterPro.Common.Enumerations;
+using FilterPro.Presenter.Properties;
 
 namespace FilterPro.Presenter.Design
 {
@@ -28,7 +29,7 @@ namespace FilterPro.Presenter.Design
             StageKind kind = StageCircuit.KindOf(filter, stage);
             if (!(f0 > 0 && f0 < double.PositiveInfinity) || (kind > StageKind.AllPass1 && !(q > 0 && q < double.PositiveInfinity)))
             {
-                throw new ArgumentException("The stage's parts give no stable response; correct them before changing its gain.");
+                throw new ArgumentException(Resources.UNSTABLE_STAGE);
             }
             double c = seedCap > 0 ? seedCap : AutomaticCapacitor(f0);
             double w = 2 * Math.PI * f0;
@@ -118,7 +119,7 @@ namespace FilterPro.Presenter.Design
         {
             if (gain < 1)
             {
-                throw new ArgumentException("A non-inverting stage cannot have a gain below 1 V/V; use the MFB topology for a lower gain.");
+                throw new ArgumentException(Resources.NON_INVERTING_GAIN_BELOW_ONE);
             }
             return gain;
         }

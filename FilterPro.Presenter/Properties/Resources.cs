@@ -40,6 +40,36 @@ namespace FilterPro.Presenter.Properties
             get { return GetString("GRAPH_HELP"); }
         }
 
+        public static string CENTER_FREQUENCY_AND_BANDWIDTH_NOT_SET
+        {
+            get { return GetString("CENTER_FREQUENCY_AND_BANDWIDTH_NOT_SET"); }
+        }
+
+        public static string PASSBAND_FREQUENCY_NOT_SET
+        {
+            get { return GetString("PASSBAND_FREQUENCY_NOT_SET"); }
+        }
+
+        public static string PHASE_NOT_SET
+        {
+            get { return GetString("PHASE_NOT_SET"); }
+        }
+
+        public static string GAIN_BELOW_ONE_NEEDS_MFB
+        {
+            get { return GetString("GAIN_BELOW_ONE_NEEDS_MFB"); }
+        }
+
+        public static string UNSTABLE_STAGE
+        {
+            get { return GetString("UNSTABLE_STAGE"); }
+        }
+
+        public static string NON_INVERTING_GAIN_BELOW_ONE
+        {
+            get { return GetString("NON_INVERTING_GAIN_BELOW_ONE"); }
+        }
+
         private static string GetString(string name)
         {
             return resourceManager.GetString(name, CultureInfo.CurrentUICulture);

@@ -21,7 +21,7 @@ namespace FilterProDT.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is Visibility && (Visibility)value == Visibility.Visible;
+            throw new NotSupportedException();
         }
 
         #endregion

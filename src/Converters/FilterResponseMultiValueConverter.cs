@@ -18,14 +18,8 @@ namespace FilterProDT.Converters
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            string responseName = (values != null && values.Length > 0) ? values[0] as string : null;
-
-            if (string.IsNullOrEmpty(responseName))
-            {
-                return string.Empty;
-            }
-
-            string ripple = (values.Length > 1) ? values[1] as string : null;
+            string responseName = values[0] as string;
+            string ripple = values[1] as string;
             FilterResponse response;
             string text;
 

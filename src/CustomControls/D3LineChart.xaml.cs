@@ -15,7 +15,6 @@ using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
 using Microsoft.Research.DynamicDataDisplay.Common;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Microsoft.Research.DynamicDataDisplay.ViewportConstraints;
 using Microsoft.Win32;
 using DynamicDataDisplay = Microsoft.Research.DynamicDataDisplay;

@@ -670,7 +670,10 @@ namespace FilterProDT.CustomControls
                 // This is cleared before the filter is handed over, so it is already false when
                 // the main view takes the new filter.
                 FilterProDT.Properties.Settings.Default.ShowReferenceCurves = false;
-                _designPresenter.MainView.ActiveFilter = FilterProDT.Properties.Settings.Default.SessionFilter.Clone() as Filter;
+                var sessionFilter = FilterProDT.Properties.Settings.Default.SessionFilter.Clone() as Filter;
+                // The reset design keeps the open design's file.
+                sessionFilter.DiskLocation = _activeFilter.DiskLocation;
+                _designPresenter.MainView.ActiveFilter = sessionFilter;
             }
 
             // Reset is disabled even when no session filter exists, so a second click does nothing

@@ -35,11 +35,6 @@ namespace FilterProDT.ExcelExporter
 
                 foreach (DataRow row in table.Rows)
                 {
-                    if (row.RowState == DataRowState.Deleted)
-                    {
-                        continue;
-                    }
-
                     for (int i = 0; i < table.Columns.Count; i++)
                     {
                         fields[i] = ToCsvField(FormatValue(row[i]));

@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Windows.Media;
 using FilterPro.Common.Enumerations;
 
@@ -10,24 +9,11 @@ namespace FilterProDT.Utilities
     public static class ResponseColorFinder
     {
         /// <summary>
-        /// The setting named like the response (e.g. Chebyshev_1dB) holds its colour. A response
-        /// without a colour setting is drawn black.
+        /// The setting named like the response (e.g. Chebyshev_1dB) holds its colour.
         /// </summary>
         public static Color GetColorByResponse(FilterResponse response)
         {
-            try
-            {
-                object color = Properties.Settings.Default[response.ToString()];
-
-                if (color is Color)
-                {
-                    return (Color)color;
-                }
-            }
-            catch (SettingsPropertyNotFoundException)
-            {
-            }
-            return Colors.Black;
+            return (Color)Properties.Settings.Default[response.ToString()];
         }
     }
 }

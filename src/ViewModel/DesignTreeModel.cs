@@ -1,6 +1,4 @@
-using System;
 using System.Collections.ObjectModel;
-using System.Windows.Threading;
 
 namespace FilterProDT.ViewModel
 {
@@ -10,15 +8,6 @@ namespace FilterProDT.ViewModel
     /// </summary>
     public class DesignTreeModel : ObservableCollection<DesignCategory>
     {
-        #region member vars
-
-        /// <summary>
-        /// The thread that created the model (the UI thread, as the model is a XAML resource).
-        /// </summary>
-        private readonly Dispatcher _dispatcher;
-
-        #endregion
-
         #region Constructor
 
         /// <summary>
@@ -26,7 +15,6 @@ namespace FilterProDT.ViewModel
         /// </summary>
         public DesignTreeModel()
         {
-            _dispatcher = Dispatcher.CurrentDispatcher;
             LoadData();
         }
 
@@ -35,17 +23,10 @@ namespace FilterProDT.ViewModel
         #region Public Methods
 
         /// <summary>
-        /// Re-reads the folders and designs from disk. The file watchers call this from worker
-        /// threads, so the change is handed to the UI thread.
+        /// Re-reads the folders and designs from disk.
         /// </summary>
         public void RefreshData()
         {
-            if (!_dispatcher.CheckAccess())
-            {
-                _dispatcher.BeginInvoke(new Action(RefreshData));
-                return;
-            }
-
             Clear();
             LoadData();
         }

@@ -147,12 +147,26 @@ namespace Microsoft.Samples.AppUpdater
 
         internal void RaiseDownloadStatus(DownloadStatusEventArgs e)
         {
-            Post(() => OnDownStatusUpdated?.Invoke(this, e));
+            Post(() =>
+            {
+                EventHandler<DownloadStatusEventArgs> handler = OnDownStatusUpdated;
+                if (handler != null)
+                {
+                    handler(this, e);
+                }
+            });
         }
 
         internal void RaiseUpdateComplete(UpdateCompleteEventArgs e)
         {
-            Post(() => OnUpdateComplete?.Invoke(this, e));
+            Post(() =>
+            {
+                EventHandler<UpdateCompleteEventArgs> handler = OnUpdateComplete;
+                if (handler != null)
+                {
+                    handler(this, e);
+                }
+            });
         }
 
         private void Post(Action action)

@@ -70,8 +70,12 @@ namespace Microsoft.Samples.AppUpdater
                     succeeded = !_stopped;
                 }
             }
-            catch (Exception ex) when (ex is WebException || ex is IOException || ex is UnauthorizedAccessException)
+            catch (Exception ex)
             {
+                if (!(ex is WebException || ex is IOException || ex is UnauthorizedAccessException))
+                {
+                    throw;
+                }
                 succeeded = false;
             }
             if (!_stopped)

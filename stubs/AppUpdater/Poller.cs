@@ -65,7 +65,11 @@ namespace Microsoft.Samples.AppUpdater
             {
                 if (_owner.ReadManifest())
                 {
-                    UpdateDetected?.Invoke();
+                    Action handler = UpdateDetected;
+                    if (handler != null)
+                    {
+                        handler();
+                    }
                     if (DownloadOnDetection)
                     {
                         _owner.Downloader.Start();

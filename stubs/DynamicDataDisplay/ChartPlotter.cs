@@ -208,7 +208,11 @@ namespace Microsoft.Research.DynamicDataDisplay
             foreach (UIElement element in CentralGrid.Children)
             {
                 element.InvalidateVisual();
-                (element as ChartPlotter)?.InvalidatePlot();
+                var plotter = element as ChartPlotter;
+                if (plotter != null)
+                {
+                    plotter.InvalidatePlot();
+                }
             }
             MainHorizontalAxis.InvalidateVisual();
             MainVerticalAxis.InvalidateVisual();
@@ -236,8 +240,16 @@ namespace Microsoft.Research.DynamicDataDisplay
         {
             foreach (IPlotterElement element in Children)
             {
-                (element as IMouseTracker)?.MouseAt(position);
-                (element as ChartPlotter)?.NotifyMouse(position);
+                var tracker = element as IMouseTracker;
+                if (tracker != null)
+                {
+                    tracker.MouseAt(position);
+                }
+                var plotter = element as ChartPlotter;
+                if (plotter != null)
+                {
+                    plotter.NotifyMouse(position);
+                }
             }
         }
 

@@ -69,7 +69,11 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
             }
             ClosestPointIndex = closest;
             _marker = closest < 0 ? (Point?)null : points[closest];
-            MarkerPositionChanged?.Invoke(this, EventArgs.Empty);
+            EventHandler handler = MarkerPositionChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
             InvalidateVisual();
         }
 

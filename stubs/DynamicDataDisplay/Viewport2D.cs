@@ -74,7 +74,11 @@ namespace Microsoft.Research.DynamicDataDisplay
                 }
                 DataRect old = _visible;
                 _visible = proposed;
-                PropertyChanged?.Invoke(this, new ExtendedPropertyChangedEventArgs("Visible", old, proposed));
+                EventHandler<ExtendedPropertyChangedEventArgs> handler = PropertyChanged;
+                if (handler != null)
+                {
+                    handler(this, new ExtendedPropertyChangedEventArgs("Visible", old, proposed));
+                }
                 _plotter.Root.InvalidatePlot();
             }
         }

@@ -13,7 +13,11 @@ namespace Microsoft.Research.DynamicDataDisplay.ViewportConstraints
 
         protected void RaiseChanged()
         {
-            Changed?.Invoke(this, EventArgs.Empty);
+            EventHandler handler = Changed;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>

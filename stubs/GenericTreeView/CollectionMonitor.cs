@@ -67,8 +67,19 @@ namespace Hardcodet.Wpf.GenericTreeView
 
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            ChangeArrived?.Invoke();
-            _dispatcher.BeginInvoke(new Action(() => MonitoredCollectionChanged?.Invoke(sender, e)));
+            Action changeArrived = ChangeArrived;
+            if (changeArrived != null)
+            {
+                changeArrived();
+            }
+            _dispatcher.BeginInvoke(new Action(() =>
+            {
+                NotifyCollectionChangedEventHandler handler = MonitoredCollectionChanged;
+                if (handler != null)
+                {
+                    handler(sender, e);
+                }
+            }));
         }
     }
 }

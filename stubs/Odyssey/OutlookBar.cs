@@ -92,10 +92,17 @@ namespace Odyssey.Controls
             }
             UpdateButtons();
 
-            if (_selected == null || !_sections.Contains(_selected))
+            if (IsInitialized && (_selected == null || !_sections.Contains(_selected)))
             {
                 Select(_sections.Count > 0 ? _sections[0] : null);
             }
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            // The sections' headers are set by now, so the first selection is made here.
+            Select(_sections.Count > 0 ? _sections[0] : null);
         }
 
         private void UpdateButtons()

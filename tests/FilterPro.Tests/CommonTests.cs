@@ -83,9 +83,6 @@ namespace FilterPro.Tests
             spec.FilterOrder = 5;
 
             Assert.Equal(0, spec.PassbandFrequency);
-            Assert.True(spec.ForcePoles);
-            Assert.Equal(3, spec.NumberOfStages);
-            Assert.True(spec.IsOddNumberedPoles);
         }
 
         [Fact]

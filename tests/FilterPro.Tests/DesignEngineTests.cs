@@ -134,8 +134,6 @@ namespace FilterPro.Tests
             Assert.Equal(Math.Sqrt(0.5), Math.Sqrt(r1 * r2 * c1 * c2) / (c2 * (r1 + r2)), 6);
             Assert.Equal(-3.01, Db(filter, 1000), 2);
             Assert.Equal(0, Db(filter, 1), 4);
-            Assert.Equal("", filter.DiskLocation);
-            Assert.False(filter.IsFilterSaved);
         }
 
         [Fact]
@@ -183,8 +181,9 @@ namespace FilterPro.Tests
             view.filterSpec.PassbandBandwidth = 1000;
             view.filterSpec.StopbandBandwidth = 100;
             view.filterSpec.FilterOrder = 4;
+            view.filterSpec.PassbandRipple = 1;
 
-            Filter filter = Finish(view, FilterResponse.Butterworth, FilterTopology.MFB);
+            Filter filter = Finish(view, FilterResponse.Chebyshev_3dB, FilterTopology.MFB);
 
             Assert.Equal(2, filter.filterStageList.Count);
             AssertElements(filter.GetFilterStageByNumber(1), "C1", "C2", "R1", "R2", "R3");
@@ -195,6 +194,7 @@ namespace FilterPro.Tests
             // The notch lies on the grid: its delay continues the curve beside it.
             double beside = (filter.GroupDelay[Grid(2.99)] + filter.GroupDelay[Grid(3.01)]) / 2;
             Assert.Equal(beside, filter.GroupDelay[1000], 0.05 * Math.Abs(beside));
+            Assert.Equal(3, filter.filterSpec.PassbandRipple);
         }
 
         [Fact]

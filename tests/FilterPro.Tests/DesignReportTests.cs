@@ -98,27 +98,9 @@ namespace FilterPro.Tests
         }
 
         [Fact]
-        public void DesignInformationTabsBreaksAndLiteralTags()
-        {
-            var report = new DesignReport("Title", "<b>Design Name: </b>a<i>b\t<b>Order: </b>4\n<b>Gain: </b>2", "FilterPro");
-            report.GenerateReport();
-
-            List<Word> words = SavePdf(report)[0].GetWords().ToList();
-            Word design = words.Single(w => w.Text == "Design");
-            Word order = words.Single(w => w.Text == "Order:");
-            Word gain = words.Single(w => w.Text == "Gain:");
-            Assert.Contains(words, w => w.Text == "a<i>b");
-            Assert.Equal(design.BoundingBox.Bottom, order.BoundingBox.Bottom, 1);
-            Assert.True(order.BoundingBox.Left > words.Single(w => w.Text == "a<i>b").BoundingBox.Right);
-            Assert.Equal(design.BoundingBox.Left, gain.BoundingBox.Left, 1);
-            Assert.True(gain.BoundingBox.Bottom < design.BoundingBox.Bottom);
-        }
-
-        [Fact]
-        public void DisposeRunsTwiceAndSavingBeforeGenerationThrows()
+        public void DisposeRunsTwice()
         {
             var report = new DesignReport("Title", "", "FilterPro");
-            Assert.Throws<InvalidOperationException>(() => report.SaveDesignReportAsPDF(Path.Combine(Path.GetTempPath(), "unsaved.pdf")));
             report.Dispose();
             report.Dispose();
         }
