@@ -308,10 +308,9 @@ namespace FilterProDT
                 {
                     // Ctrl+S forces a save without prompting when the design already has a path.
                     // An untitled design still goes through the Save As prompt.
-                    SaveCurrentDesign(true, false);
-
                     //Remove * after saving
-                    Title = Title.Replace("*", "").Trim();
+                    if (SaveCurrentDesign(true, false) == MessageBoxResult.Yes)
+                        Title = Title.Replace("*", "").Trim();
                 }
             }
             else if ((e.Key == Key.O) && (Keyboard.Modifiers == ModifierKeys.Control))
@@ -685,11 +684,11 @@ namespace FilterProDT
         {
             DesignCategory selectedItem = GetCommandItem();
 
-            // Only folders and designs, including those with errors, can be deleted. The root and
-            // any other node type cannot.
-            if ((selectedItem.NodeTypeID == DesignCategory.NodeType.DesignFolder) ||
+            // Only folders and designs, including those with errors, can be deleted. The root, any
+            // other node type and no selection cannot.
+            if ((selectedItem != null) && ((selectedItem.NodeTypeID == DesignCategory.NodeType.DesignFolder) ||
                 (selectedItem.NodeTypeID == DesignCategory.NodeType.Design) ||
-                (selectedItem.NodeTypeID == DesignCategory.NodeType.DesignWithError))
+                (selectedItem.NodeTypeID == DesignCategory.NodeType.DesignWithError)))
             {
                 e.CanExecute = true;
             }
@@ -735,8 +734,12 @@ namespace FilterProDT
                                 }
 
                                 // Closing goes through the save prompt before the folder holding
-                                // the open design is removed.
+                                // the open design is removed. Cancel there keeps both.
                                 menuItem_CloseFile_Click(sender, e);
+                                if (null != _activeFilter)
+                                {
+                                    return;
+                                }
                             }
 
                             if (null != selectedItem.ParentCategory)
@@ -789,6 +792,10 @@ namespace FilterProDT
                                 return;
                             }
                             menuItem_CloseFile_Click(sender, e);
+                            if (null != _activeFilter)
+                            {
+                                return;
+                            }
                         }
 
                         if (null != selectedItem.ParentCategory)
@@ -972,11 +979,11 @@ namespace FilterProDT
         /// <param name="newFilePath">New File path that will be updated to Window Title</param>
         private void UpdateWindowTitle(string currentFilePath, string newFilePath)
         {
-            // The title and the open design's path are rewritten only when the title exactly equals
-            // the literal prefix plus the old path. Any other title, including one that ends in " *", is left unchanged.
-            if (Title.Equals("FilterPro Desktop - " + currentFilePath))
+            // The title and the open design's path are rewritten only when the title, without its
+            // unsaved marker " *", equals the literal prefix plus the old path. Any other title is left unchanged.
+            if (Title.TrimEnd(' ', '*').Equals("FilterPro Desktop - " + currentFilePath))
             {
-                Title = "FilterPro Desktop - " + newFilePath;
+                Title = Title.Replace(currentFilePath, newFilePath);
                 _activeFilter.DiskLocation = newFilePath;
             }
         }
@@ -1325,6 +1332,7 @@ namespace FilterProDT
             if ((null != _activeFilter) && (SaveCurrentDesign(false, true) == MessageBoxResult.Cancel))
             {
                 e.Cancel = true;
+                return;
             }
             designReportViewer.Dispose();
         }
@@ -1744,6 +1752,7 @@ namespace FilterProDT
                 // 5 - 1 - 3. The match is case-sensitive.
                 if (fileName.LastIndexOf(".fpf") == fileName.Length - 1 - 3)
                 {
+                    if (SaveCurrentDesign(false, true) == MessageBoxResult.Cancel) return;
                     _isDesignFileChanged = true;
                     Settings.Default.ShowReferenceCurves = false;
                     _designPresenter.Migrate20DesignFile(fileName);
@@ -1761,6 +1770,7 @@ namespace FilterProDT
                         Settings.Default.ShowReferenceCurves = false;
                         _isDesignFileChanged = true;
                         _designPresenter.DeserializeDesignFromDisk(fileName);
+                        Title = _productTitle + " - " + fileName;
                         if (null != ActiveFilter)
                         {
                             Settings.Default.SessionFilter = ActiveFilter.Clone() as Filter;
@@ -1770,12 +1780,10 @@ namespace FilterProDT
                     }
                     catch (Exception)
                     {
-                        // A file that fails to load is reported as an invalid design. The title
-                        // below is still updated.
+                        // A file that fails to load is reported as an invalid design, and the
+                        // title keeps naming the design still open.
                         ShowMessage(FilterPro.Presenter.Properties.Resources.INVALID_DESIGN_FILE, FilterPro.Presenter.Properties.Resources.CANNOT_OPEN_DESIGN, true);
                     }
-
-                    Title = _productTitle + " - " + fileName;
                 }
 
                 Settings.Default.SavedWizard = null;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using FilterPro.Common;
 using FilterPro.Common.Enumerations;
+using FilterPro.Presenter.Properties;
 using NComplex = System.Numerics.Complex;
 
 namespace FilterPro.Presenter.Design
@@ -126,7 +127,7 @@ namespace FilterPro.Presenter.Design
                     return type == FilterType.LowPass ? StageKind.DifferentialMfbLowPass : type == FilterType.HighPass ? StageKind.DifferentialMfbHighPass
                         : type == FilterType.BandPass ? StageKind.DifferentialMfbBandPass : StageKind.MfbBandPass;
                 default:
-                    throw new InvalidOperationException("The " + topology + " topology builds first-order filters only; choose Sallen-Key or MFB for this order.");
+                    throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resources.FIRST_ORDER_TOPOLOGY, topology));
             }
         }
 

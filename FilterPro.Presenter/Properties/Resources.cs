@@ -70,6 +70,11 @@ namespace FilterPro.Presenter.Properties
             get { return GetString("NON_INVERTING_GAIN_BELOW_ONE"); }
         }
 
+        public static string FIRST_ORDER_TOPOLOGY
+        {
+            get { return GetString("FIRST_ORDER_TOPOLOGY"); }
+        }
+
         private static string GetString(string name)
         {
             return resourceManager.GetString(name, CultureInfo.CurrentUICulture);

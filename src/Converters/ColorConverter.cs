@@ -37,10 +37,10 @@ namespace FilterProDT.Converters
         /// <param name="targetType">Unsupported parameter.</param>
         /// <param name="parameter">Unsupported parameter.</param>
         /// <param name="culture">Unsupported parameter.</param>
-        /// <returns>Unsupported exception.</returns>
+        /// <returns>Never returns: throws NotImplementedException.</returns>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return new NotImplementedException();
+            throw new NotImplementedException();
         }
         #endregion
     }

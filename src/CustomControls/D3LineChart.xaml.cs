@@ -315,18 +315,23 @@ namespace FilterProDT.CustomControls
             PngBitmapEncoder pngImage = new PngBitmapEncoder();
             pngImage.Frames.Add(BitmapFrame.Create(renderTargetBitmap));
 
-            // File.Create overwrites any existing file at this path.
-            using (Stream fileStream = File.Create(fullFilePath))
+            try
             {
-                pngImage.Save(fileStream);
+                // File.Create overwrites any existing file at this path.
+                using (Stream fileStream = File.Create(fullFilePath))
+                {
+                    pngImage.Save(fileStream);
+                }
             }
-
-            // Add Data Follow
-            foreach (DataFollowChart dfc in listDataFollowCharts)
+            finally
             {
-                this.plotter.Children.Add(dfc);
+                // Add Data Follow
+                foreach (DataFollowChart dfc in listDataFollowCharts)
+                {
+                    this.plotter.Children.Add(dfc);
+                }
+                plotter.UpdateLayout();
             }
-            plotter.UpdateLayout();
         }
 
         List<DataFollowChart> listDataFollowCharts = new List<DataFollowChart>();
@@ -364,8 +369,8 @@ namespace FilterProDT.CustomControls
         }
 
         /// <summary>
-        /// Runs on load and on each right-button press. Each call builds a new menu and binds the
-        /// command on the plotter.
+        /// Runs on load and on each right-button press. Each call builds a new menu and binds its
+        /// command on the plotter in place of the previous one.
         /// </summary>
         private void AddContextMenu()
         {
@@ -385,9 +390,13 @@ namespace FilterProDT.CustomControls
             menu.Items.Add(fitToViewItem);
             plotter.ContextMenu = menu;
 
-            CommandBinding cb = new CommandBinding(cmd2, FitToViewExecute, FitToViewCanExecute);
-            this.plotter.CommandBindings.Add(cb);
+            // The binding of the previous menu is replaced, so they do not pile up.
+            this.plotter.CommandBindings.Remove(fitToViewBinding);
+            fitToViewBinding = new CommandBinding(cmd2, FitToViewExecute, FitToViewCanExecute);
+            this.plotter.CommandBindings.Add(fitToViewBinding);
         }
+
+        CommandBinding fitToViewBinding;
 
         private void plotter_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -446,7 +455,7 @@ namespace FilterProDT.CustomControls
                     // space falls at the top and right.
                     double zoom = 1.075;
                     GetXRange(plotter, out xMin, out xMax);
-                    double w = Math.Log10(xMax - xMin);
+                    double w = xMax - xMin;
                     GetYRange(plotter, xMin, xMax, out yMin, out yMax);
                     double h = yMax - yMin;
                     plotter.Viewport.Visible = new Rect(xMin, yMin, w * zoom, h * zoom);

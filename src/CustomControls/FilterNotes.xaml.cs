@@ -51,12 +51,11 @@ namespace FilterProDT.CustomControls
 
         private void OnTextBoxTextChanged (object sender, TextChangedEventArgs e)
         {
-            // Listeners run before Notes is updated, so they still read the previous notes from
-            // the filter.
+            this._activeFilter.Notes = this.commentsTextBox.Text;
+            // Listeners run after Notes is updated, so they read the new notes from the filter.
             if (filterNotesChanged != null)
                 filterNotesChanged();
 
-            this._activeFilter.Notes = this.commentsTextBox.Text;
             // Any edit, even one that restores the original text, marks the filter unsaved.
             this._activeFilter.IsFilterSaved = false;
 

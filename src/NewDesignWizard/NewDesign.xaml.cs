@@ -410,9 +410,9 @@ namespace FilterProDT.NewDesignWizard
                         break;
                     case ValidationErrorEventAction.Removed:
                         bool res = true;
-                        // For sources other than Step2FilterSpec, removing an error re-enables
-                        // Next.
-                        var _step2 = e.Source as Step2FilterSpec;
+                        // The error's source is the step 2 box itself, so the step is taken from
+                        // the wizard.
+                        var _step2 = _ftStep2;
                         if (_step2 != null)
                         {
                             var lst =

@@ -82,8 +82,8 @@ namespace FilterProDT.NewDesignWizard
 		public Step2FilterSpec(string filterType)
 			: this()
 		{
-			// Assigns the field, not the property, so the defaults are not applied on this path.
-			_filterType = filterType;
+			// The property applies the type's defaults and picture.
+			this.filterType = filterType;
 		}
 
 

@@ -73,7 +73,10 @@ namespace FilterProDT.NewDesignWizard
                 this.rbRealPoleFD.Visibility = Visibility.Visible;
 
                 if (this._filterType == "Allpass")
+                {
                     this.rbRealPoleFD.Visibility = Visibility.Collapsed;
+                    this.rbRealPoleFD.IsChecked = false;
+                }
 
                 // The bool casts assume IsChecked is never null; a null value would throw. A
                 // previous choice is kept, and a default is checked only when neither single-pole
@@ -98,7 +101,10 @@ namespace FilterProDT.NewDesignWizard
                     this.rbSallenKey.Visibility = Visibility.Visible;
 
                     if (_filterType == "Bandstop")
+                    {
                         this.rbMultipleFeedbackFD.Visibility = Visibility.Collapsed;
+                        this.rbMultipleFeedbackFD.IsChecked = false;
+                    }
 
                     if (!(bool)this.rbSallenKey.IsChecked && !(bool)this.rbMultipleFeedback.IsChecked
                         && !(bool)this.rbMultipleFeedbackFD.IsChecked)
@@ -138,6 +144,9 @@ namespace FilterProDT.NewDesignWizard
 
             else if ((bool)this.rbMultipleFeedbackFD.IsChecked)                             
                 rbMultipleFeedbackFD_Checked(sender, e);
+
+            else if ((bool)this.rbRealPoleFD.IsChecked)
+                rbRealPoleFD_Checked(sender, e);
         }
 
         private void rbSallenKey_Checked(object sender, RoutedEventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Controls;
+using System.Windows.Input;
 using FilterPro.Common;
 
 namespace FilterProDT.CustomControls.FilterControls
@@ -15,6 +16,17 @@ namespace FilterProDT.CustomControls.FilterControls
 
         public FilterStage()
         {
+            // Tab moves the focus on key-down, so its key-up would reach the next box after the
+            // edited one had reverted. The edited box gets its Tab key-up here, while it still
+            // has the focus, and the late one is stopped before any box sees it.
+            PreviewKeyDown += (sender, e) =>
+            {
+                if (e.Key == Key.Tab && e.OriginalSource is TextBox)
+                {
+                    ((TextBox)e.OriginalSource).RaiseEvent(new KeyEventArgs(e.KeyboardDevice, e.InputSource, e.Timestamp, Key.Tab) { RoutedEvent = Keyboard.KeyUpEvent });
+                }
+            };
+            PreviewKeyUp += (sender, e) => e.Handled |= e.Key == Key.Tab;
         }
 
         #endregion
