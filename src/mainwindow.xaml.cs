@@ -829,8 +829,8 @@ namespace FilterProDT
 
             #region MyDesignRootMenu
 
-            _designTreeContextMenu[0] = (ContextMenu) FindResource("MyDesignsRootMenu");
-            menu = _designTreeContextMenu[0];
+            _designTreeContextMenu[(int) DesignTreeMenu.MyDesignsRootMenu] = (ContextMenu) FindResource("MyDesignsRootMenu");
+            menu = _designTreeContextMenu[(int) DesignTreeMenu.MyDesignsRootMenu];
 
             for (int i = 0; i < menu.Items.Count; i++)
             {
@@ -855,8 +855,8 @@ namespace FilterProDT
 
             #region FolderMenu
 
-            _designTreeContextMenu[1] = (ContextMenu) FindResource("FolderMenu");
-            menu = _designTreeContextMenu[1];
+            _designTreeContextMenu[(int) DesignTreeMenu.FolderMenu] = (ContextMenu) FindResource("FolderMenu");
+            menu = _designTreeContextMenu[(int) DesignTreeMenu.FolderMenu];
             for (int i = 0; i < menu.Items.Count; i++)
             {
                 switch (((MenuItem) menu.Items[i]).Header.ToString())
@@ -886,8 +886,8 @@ namespace FilterProDT
 
             #region DesignMenu
 
-            _designTreeContextMenu[2] = (ContextMenu) FindResource("DesignMenu");
-            menu = _designTreeContextMenu[2];
+            _designTreeContextMenu[(int) DesignTreeMenu.DesignMenu] = (ContextMenu) FindResource("DesignMenu");
+            menu = _designTreeContextMenu[(int) DesignTreeMenu.DesignMenu];
             for (int i = 0; i < menu.Items.Count; i++)
             {
                 switch (((MenuItem) menu.Items[i]).Header.ToString())
@@ -995,7 +995,7 @@ namespace FilterProDT
         /// <param name="e">e</param>
         private void DesignTree_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            IInputElement element = (IInputElement) DesignTree.InputHitTest(e.GetPosition(DesignTree));
+            IInputElement element = DesignTree.InputHitTest(e.GetPosition(DesignTree));
 
             // Walk up the visual tree until you find the tree-view item, or null
             while (!(element is TreeView) && (element != null))
@@ -1057,7 +1057,7 @@ namespace FilterProDT
         /// <param name="e">e</param>
         private void ToggleContextMenu(object sender, MouseButtonEventArgs e)
         {
-            IInputElement element = (IInputElement) DesignTree.InputHitTest(e.GetPosition(DesignTree));
+            IInputElement element = DesignTree.InputHitTest(e.GetPosition(DesignTree));
 
             // Walk up the visual tree until you find the tree-view item, or null
             while (!(element is TreeView) && (element != null))
@@ -1092,13 +1092,13 @@ namespace FilterProDT
                 switch (designCategory.NodeTypeID)
                 {
                     case DesignCategory.NodeType.MyDesignRoot:
-                        tvItem.ContextMenu = _designTreeContextMenu[0];
+                        tvItem.ContextMenu = _designTreeContextMenu[(int) DesignTreeMenu.MyDesignsRootMenu];
                         break;
                     case DesignCategory.NodeType.Design:
-                        tvItem.ContextMenu = _designTreeContextMenu[2];
+                        tvItem.ContextMenu = _designTreeContextMenu[(int) DesignTreeMenu.DesignMenu];
                         break;
                     case DesignCategory.NodeType.DesignFolder:
-                        tvItem.ContextMenu = _designTreeContextMenu[1];
+                        tvItem.ContextMenu = _designTreeContextMenu[(int) DesignTreeMenu.FolderMenu];
                         break;
                 }
             }
@@ -1893,7 +1893,7 @@ namespace FilterProDT
             // drag can start from it.
             if (Equals(DesignTree.SelectedItem, null))
             {
-                IInputElement element = (IInputElement) DesignTree.InputHitTest(e.GetPosition(DesignTree));
+                IInputElement element = DesignTree.InputHitTest(e.GetPosition(DesignTree));
                 TreeViewItem tvItem = GetTreeElementFromMousePosition(element);
                 if (null != tvItem)
                 {
