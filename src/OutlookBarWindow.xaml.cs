@@ -31,11 +31,11 @@ namespace FilterProDT {
         /// <param name="handled"></param>
         /// <returns></returns>
         protected override IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) {
-            IntPtr num = IntPtr.Zero;
+            IntPtr result = IntPtr.Zero;
             // DwmDefWindowProc exists only from Windows major version 6 on. It gets the first
-            // chance at each message, and if it handles one, num is returned as is.
+            // chance at each message, and if it handles one, result is returned as is.
             if (Environment.OSVersion.Version.Major >= 6)
-                handled = NativeMethods.DwmDefWindowProc(hwnd, msg, wParam, lParam, out num);
+                handled = NativeMethods.DwmDefWindowProc(hwnd, msg, wParam, lParam, out result);
             if (!handled)
                 switch ((NativeMethods.WM)msg) {
                     case NativeMethods.WM.WM_SETTEXT:
@@ -52,7 +52,7 @@ namespace FilterProDT {
                     default:
                         return base.WndProc(hwnd, msg, wParam, lParam, ref handled);
                 }
-            return num;
+            return result;
         }
 
         #region skin events
@@ -69,9 +69,9 @@ namespace FilterProDT {
             // This event can fire while InitializeComponent is still building the bar, before the
             // label field is assigned. The pane text needs no such guard.
             if (this.IsInitialized)
-                label.Text = ((OutlookSection)e.NewValue).Header.ToString();
+                label.Text = e.NewValue.Header.ToString();
 
-            this.bar.NavigationPaneText = ((OutlookSection)e.NewValue).Header;
+            this.bar.NavigationPaneText = e.NewValue.Header;
         }
 
         private void BlueSkinClick(object sender, RoutedEventArgs e) {

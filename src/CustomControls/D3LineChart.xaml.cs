@@ -148,8 +148,8 @@ namespace FilterProDT.CustomControls
                             // A pan shifts the inner view by the same share of its own height. For
                             // example, the main view moves dy = 2 with height 10 and the inner
                             // height is 50, so the inner YMin moves by 10.
-                            double newYMin = dy * innerplotter.Viewport.Visible.Height / plotter.Visible.Height;
-                            innerplotter.Viewport.Visible = new System.Windows.Rect(newRect.XMin, innerplotter.Viewport.Visible.YMin + newYMin, newRect.Width, innerplotter.Viewport.Visible.Height);
+                            double innerDy = dy * innerplotter.Viewport.Visible.Height / plotter.Visible.Height;
+                            innerplotter.Viewport.Visible = new System.Windows.Rect(newRect.XMin, innerplotter.Viewport.Visible.YMin + innerDy, newRect.Width, innerplotter.Viewport.Visible.Height);
                         }
                     }
                     else
@@ -374,7 +374,7 @@ namespace FilterProDT.CustomControls
         /// </summary>
         private void AddContextMenu()
         {
-             RoutedUICommand cmd2 = new RoutedUICommand("Fit to View", "Fit to View", typeof(ChartCommands));
+             RoutedUICommand fitToViewCommand = new RoutedUICommand("Fit to View", "Fit to View", typeof(ChartCommands));
             ContextMenu menu = new ContextMenu();
             
             // The item targets the plotter, so the binding added to the plotter's CommandBindings
@@ -384,7 +384,7 @@ namespace FilterProDT.CustomControls
                 Header = "Fit To View\t",
                 ToolTip = "Fit to View",
                 Icon = null,
-                Command = cmd2,
+                Command = fitToViewCommand,
                 CommandTarget = plotter
             };
             menu.Items.Add(fitToViewItem);
@@ -392,7 +392,7 @@ namespace FilterProDT.CustomControls
 
             // The binding of the previous menu is replaced, so they do not pile up.
             this.plotter.CommandBindings.Remove(fitToViewBinding);
-            fitToViewBinding = new CommandBinding(cmd2, FitToViewExecute, FitToViewCanExecute);
+            fitToViewBinding = new CommandBinding(fitToViewCommand, FitToViewExecute, FitToViewCanExecute);
             this.plotter.CommandBindings.Add(fitToViewBinding);
         }
 

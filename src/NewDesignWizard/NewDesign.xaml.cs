@@ -399,10 +399,10 @@ namespace FilterProDT.NewDesignWizard
         /// </summary>
         private void OnErrorEvent(object sender, RoutedEventArgs e)
         {
-            var ex = e as ValidationErrorEventArgs;
-            if (ex != null)
+            var errorArgs = e as ValidationErrorEventArgs;
+            if (errorArgs != null)
             {
-                switch (ex.Action)
+                switch (errorArgs.Action)
                 {
                     case ValidationErrorEventAction.Added:
                         IsStep2Valid = false;
@@ -412,17 +412,16 @@ namespace FilterProDT.NewDesignWizard
                         bool res = true;
                         // The error's source is the step 2 box itself, so the step is taken from
                         // the wizard.
-                        var _step2 = _ftStep2;
-                        if (_step2 != null)
+                        var step2 = _ftStep2;
+                        if (step2 != null)
                         {
-                            var lst =
-                                (from _child in _step2.errorMessages.Children.Cast<ContentPresenter>()
+                            var visibleErrors =
+                                (from child in step2.errorMessages.Children.Cast<ContentPresenter>()
                                  where
-                                     _child.Content != null &&
-                                     Equals(_child.Visibility, Visibility.Visible)
-                                 select _child);
-                            int cnt = lst.Count();
-                            if (cnt > 0)
+                                     child.Content != null &&
+                                     Equals(child.Visibility, Visibility.Visible)
+                                 select child);
+                            if (visibleErrors.Count() > 0)
                                 res = false;
                         }
                         IsStep2Valid = res;

@@ -245,14 +245,14 @@ namespace FilterProDT.NewDesignWizard
         {
             try
             {
-                string _selectedResponse = FilterProDT.Properties.Settings.Default.SelectedFilterResponse;
-                if (!string.IsNullOrEmpty(_selectedResponse))
+                string selectedResponse = FilterProDT.Properties.Settings.Default.SelectedFilterResponse;
+                if (!string.IsNullOrEmpty(selectedResponse))
                 {
                     if (this.filtersListBox.Items.SourceCollection == null) return;
-                    FilterPro.Common.Filter _fItem = (from Filter item in this.filtersListBox.Items.SourceCollection
-                                        where object.Equals(item.filterResponse.ToString(), _selectedResponse)
+                    FilterPro.Common.Filter savedItem = (from Filter item in this.filtersListBox.Items.SourceCollection
+                                        where object.Equals(item.filterResponse.ToString(), selectedResponse)
                                         select item).FirstOrDefault();
-                    if (_fItem != null) this.filtersListBox.SelectedItem = _fItem;
+                    if (savedItem != null) this.filtersListBox.SelectedItem = savedItem;
                 }
             }
             catch (Exception) { }

@@ -78,15 +78,15 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
 			set { throw new System.NotSupportedException(); }
 		}
 
-		EventHandler<DataEventArgs<UIFilterDataChanged>> be;
+		EventHandler<DataEventArgs<UIFilterDataChanged>> elementChanged;
 		public event EventHandler<DataEventArgs<UIFilterDataChanged>> ElementChanged
 		{
 			// Synchronized add and remove lock on the instance. The delegate field is handed to
 			// the base class to raise.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { be += value; }
+			add { elementChanged += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { be -= value; }
+			remove { elementChanged -= value; }
 		}
 
 		#endregion
@@ -157,7 +157,7 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
                         throw new Exception(MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + textBox.Tag.ToString() + MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + textBox.Name + MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString());
 
 					// The key is marked handled whatever the presenter returns.
-					if (base.OnElementValueChanged(textBox.Tag.ToString(), textBox.Text, this.FilterStage, this.PassbandGain, this.FilterResponse, this.FilterTopology, be))
+					if (base.OnElementValueChanged(textBox.Tag.ToString(), textBox.Text, this.FilterStage, this.PassbandGain, this.FilterResponse, this.FilterTopology, elementChanged))
 					{
 						e.Handled = true;
 					}

@@ -213,14 +213,14 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
             }
             else
             {
-                System.Windows.Controls.TextBox SIPO = ((System.Windows.Controls.TextBox)sender);
+                System.Windows.Controls.TextBox changedTextBox = ((System.Windows.Controls.TextBox)sender);
 
                 // The gain box has no Tag, so Tag.ToString() below would throw on it. A gain edit
                 // is instead reported under C1's Tag and text, and the new gain travels in
                 // PassbandGain.
-                if (SIPO.Name == text_MidbandGain.Name)
+                if (changedTextBox.Name == text_MidbandGain.Name)
                 {
-                    SIPO = C1textBox;
+                    changedTextBox = C1textBox;
                 }
 
                 if ((e.Key == System.Windows.Input.Key.Return) || (e.Key == System.Windows.Input.Key.Tab))
@@ -228,10 +228,10 @@ namespace FilterProDT.CustomControls.FilterControls.Bandpass
                     // Every component box's Tag must appear inside its Name. For example, "R1" is
                     // found in "R1textBox_2". A mismatch throws rather than report the wrong
                     // component.
-                    if (SIPO.Name.IndexOf(SIPO.Tag.ToString()) < 0) { throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + SIPO.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + SIPO.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString()); }
+                    if (changedTextBox.Name.IndexOf(changedTextBox.Tag.ToString()) < 0) { throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + changedTextBox.Tag.ToString() + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + changedTextBox.Name + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString()); }
 
 
-                OnElementValueChanged(SIPO.Tag.ToString(), SIPO.Text, this.FilterStage, PassbandGain, FilterResponse, FilterTopology, ElementChanged);
+                OnElementValueChanged(changedTextBox.Tag.ToString(), changedTextBox.Text, this.FilterStage, PassbandGain, FilterResponse, FilterTopology, ElementChanged);
                     // Marks the commit key as handled so it does not route further.
                     e.Handled = true;
                 }
