@@ -66,7 +66,7 @@ namespace FilterProDT.CustomControls
         {
             this.charactersCountTextBlock.Text = String.Format(FilterProDT.Resources.MessagesResource.MSG_NUMBER_OF_CHARACTERS_ENTERED + "{0}", commentsTextBox.Text.Length);
             // For example, MaxLength 2000 with 150 characters typed gives 1850 remaining.
-            var remaining = checked(commentsTextBox.MaxLength - commentsTextBox.Text.Length);
+            var remaining = commentsTextBox.MaxLength - commentsTextBox.Text.Length;
             this.charactersRemainingTextBlock.Text = String.Format(FilterProDT.Resources.MessagesResource.MSG_CHARACTERS_REMAINING + "{0}", remaining);
         }
     }

@@ -274,12 +274,11 @@ namespace FilterProDT.CustomControls.FilterControls.Bandstop {
 
             if (e.Key == Key.Return || e.Key == Key.Tab) {
 
-                TextBox textBox = tb;
                 // Each submitted box's name must contain its tag. For example, "text_R2" contains
                 // "R2"; a mismatch throws. A box without a Tag throws on ToString.
-                if (textBox.Name.IndexOf(textBox.Tag.ToString()) < 0) {
-                    throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + textBox.Tag.ToString()
-                        + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + textBox.Name
+                if (tb.Name.IndexOf(tb.Tag.ToString()) < 0) {
+                    throw new Exception(FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_1 + tb.Tag.ToString()
+                        + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_2 + tb.Name
                         + FilterProDT.Resources.MessagesResource.EXC_TAG_NAME_COMPONENT_MISMATCH_3 + this.ToString());
                 }
 

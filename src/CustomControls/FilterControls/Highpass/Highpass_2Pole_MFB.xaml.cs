@@ -121,14 +121,14 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         #region event handlers
         /// <summary>
         /// A private event backs the public one so its handler list can be handed to
-        /// OnElementValueChanged. Combine and Remove tolerate null, so adding to an empty list or
-        /// removing an absent handler needs no guard.
+        /// OnElementValueChanged. += and -= tolerate null, so adding to an empty list or removing
+        /// an absent handler needs no guard.
         /// </summary>
         private event EventHandler<DataEventArgs<UIFilterDataChanged>> elementChanged;
         public event EventHandler<DataEventArgs<UIFilterDataChanged>> ElementChanged
         {
-            add { elementChanged = (EventHandler<DataEventArgs<UIFilterDataChanged>>)Delegate.Combine(elementChanged, value); }
-            remove { elementChanged = (EventHandler<DataEventArgs<UIFilterDataChanged>>)Delegate.Remove(elementChanged, value); }
+            add { elementChanged += value; }
+            remove { elementChanged -= value; }
         }
         #endregion
 

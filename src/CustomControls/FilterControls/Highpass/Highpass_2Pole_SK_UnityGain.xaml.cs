@@ -124,14 +124,14 @@ namespace FilterProDT.CustomControls.FilterControls.Highpass
         #region event handlers
         /// <summary>
         /// A private event backs the public one so its delegate list can be passed to
-        /// OnElementValueChanged. Delegate.Combine and Delegate.Remove accept null, so the first
-        /// add and removing an absent handler need no checks.
+        /// OnElementValueChanged. += and -= accept null, so the first add and removing an absent
+        /// handler need no checks.
         /// </summary>
         private event EventHandler<DataEventArgs<UIFilterDataChanged>> elementChanged;
         public event EventHandler<DataEventArgs<UIFilterDataChanged>> ElementChanged
         {
-            add { elementChanged = (EventHandler<DataEventArgs<UIFilterDataChanged>>)Delegate.Combine(elementChanged, value); }
-            remove { elementChanged = (EventHandler<DataEventArgs<UIFilterDataChanged>>)Delegate.Remove(elementChanged, value); }
+            add { elementChanged += value; }
+            remove { elementChanged -= value; }
         }
         #endregion
 
